@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Popup listing a deck format's criteria, each with a pass or fail toggle.
+/// </summary>
+public class DeckFormatsPopup : MonoBehaviour
+{
+    public Transform criteriaContent;
+    public GameObject criteriasItem;
+    public EasyTween oppeningTween;
+
+    private List<GameObject> _criteriasUIs;
+
+    private void OnEnable()
+    {
+        OpenOrClose();
+    }
+
+    public void OnEndOfExit ()
+    {
+        gameObject.SetActive(false);
+    }
+
+    /// <summary>
+    /// Previous rows are destroyed before the new format's criteria are added; the list itself is
+    /// not cleared.
+    /// </summary>
+    public void SetDeckFormatItem (DeckFormat deckFormat)
+    {
+        if(_criteriasUIs != null) {
+            foreach (GameObject gm in _criteriasUIs) {
+                Destroy(gm);
+            }
+        } else {
+            _criteriasUIs = new List<GameObject>();
+        }
+
+        foreach (Criteria criteria in deckFormat.GetAllCriterias()) {
+            GameObject criteriaGm = Instantiate(criteriasItem);
+            criteriaGm.transform.SetParent(criteriaContent, false);
+            CriteriaUI criteriaUI = criteriaGm.GetComponent<CriteriaUI>();
+            if (criteriaUI != null) {
+                criteriaUI.SetCriteria(criteria);
+            }
+            _criteriasUIs.Add(criteriaGm);
+        }
+    }
+
+    public void OpenOrClose ()
+    {
+        // Blur is set from the state before the tween flips it, so opening blurs and closing
+        // removes the blur.
+        CameraEffectMng.Instance.Blur(!oppeningTween.IsObjectOpened(), false, string.Empty);
+        oppeningTween.OpenCloseObjectAnimation();
+    }
+}
