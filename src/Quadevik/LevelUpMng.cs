@@ -1,4 +1,4 @@
-namespace Quadevik
+namespace Selravex.Vendetta
 {
 	using System.Collections.Generic;
 	using Facebook.Unity;
@@ -81,4 +81,4 @@ namespace Quadevik
 			this.lvlUpPopup.ShowPopup(true);
 		}
 	}
-} // namespace Quadevik
+} // namespace Selravex.Vendetta

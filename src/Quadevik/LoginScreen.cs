@@ -1,4 +1,4 @@
-namespace Quadevik
+namespace Selravex.Vendetta
 {
     using UnityEngine;
 
@@ -58,4 +58,4 @@ namespace Quadevik
             UrbanGame.Instance.GoToState(GameState.LOADING_HUB_GAME_DATA);
         }
     } 
-} // namespace Quadevik
+} // namespace Selravex.Vendetta

@@ -1,4 +1,4 @@
-namespace Quadevik
+namespace Selravex.Vendetta
 {
     using System;
     using System.Collections.Generic;
@@ -194,4 +194,4 @@ namespace Quadevik
         }
 
     } 
-} // namespace Quadevik
+} // namespace Selravex.Vendetta

@@ -1,4 +1,4 @@
-namespace Quadevik
+namespace Selravex.Vendetta
 {
     using System;
     using System.Collections.Generic;
@@ -130,4 +130,4 @@ namespace Quadevik
         }
                
     } 
-} // namespace Quadevik
+} // namespace Selravex.Vendetta

@@ -1,4 +1,4 @@
-namespace Quadevik
+namespace Selravex.Vendetta
 {
     using System.Collections.Generic;
     using UnityEngine;
@@ -122,4 +122,4 @@ namespace Quadevik
             this.marketPopup.InitPopup();
         }
     }
-} // namespace Quadevik
+} // namespace Selravex.Vendetta

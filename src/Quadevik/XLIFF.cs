@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
 
-namespace Quadevik
+namespace Selravex.Vendetta
 {
     /// <summary>
     /// Maps an XLIFF translation file for XmlSerializer; only one file element is read.
