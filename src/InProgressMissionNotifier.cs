@@ -1,0 +1,6 @@
+/// <summary>
+/// Pop-up for a mission that progressed during the battle.
+/// </summary>
+public class InProgressMissionNotifier : AbstractMissionNotifier
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The login screen's log-in and sign-up popups.
+/// </summary>
+public class LoginPopup : AbstractLoginPopup
+{
+}

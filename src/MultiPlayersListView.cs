@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Multiplayer lobby: the local player's decks for the room (one DeckLine each), the players in
+/// the room and the fight button.
+/// </summary>
+public class MultiPlayersListView : MonoBehaviour
+{
+    public DeckLine deckLinePrefab;
+    public Transform decksContent;
+    public Button fightButton;
+    public TextMeshProUGUI playersTxt;
+
+    private List<DeckLine> _deckLines = new List<DeckLine>();
+
+    /// <summary>
+    /// Rebuilds one row per deck of the local player's room.
+    /// </summary>
+    public void DisplayDecks()
+    {
+        foreach (DeckLine line in _deckLines)
+        {
+            Destroy(line.gameObject);
+        }
+        _deckLines.Clear();
+
+        foreach (Deck deck in UrbanPlayers.Instance.Player.GetRoom().Decks)
+        {
+            DeckLine line = Instantiate(deckLinePrefab);
+            line.transform.SetParent(decksContent, false);
+            line.gameObject.SetActive(true);
+            line.UpdateLine(deck, this);
+            _deckLines.Add(line);
+        }
+    }
+
+    public void EnableFight()
+    {
+        fightButton.interactable = true;
+    }
+
+    /// <summary>
+    /// Lists the names of the players in the local player's room, one a line.
+    /// </summary>
+    public void UpdatePlayers()
+    {
+        List<string> names = new List<string>();
+        foreach (Player player in UrbanPlayers.Instance.Player.GetRoom().Players)
+        {
+            names.Add(player.Name);
+        }
+        playersTxt.text = string.Join("\n", names);
+    }
+}
