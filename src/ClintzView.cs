@@ -25,8 +25,8 @@ public class ClintzView : View
 
     public void UpdateClintzView()
     {
-        // Packs are built once; later calls do nothing while the list exists.
-        if (_displayedPacks != null)
+        // Packs are built once; later calls do nothing while the list holds packs.
+        if (_displayedPacks != null && _displayedPacks.Count > 0)
             return;
 
         _displayedPacks = new List<GameObject>();

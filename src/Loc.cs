@@ -61,13 +61,9 @@ public class Loc
             string path = Path.Combine(Application.streamingAssetsPath, "Localization", locale + ".xlf");
             if (File.Exists(path))
             {
-                // TransUnits is only a shortcut to file's list; left to the serializer, its getter runs
-                // before file is read and throws.
-                XmlAttributeOverrides overrides = new XmlAttributeOverrides();
-                overrides.Add(typeof(XLIFF), "TransUnits", new XmlAttributes { XmlIgnore = true });
                 using (FileStream stream = File.OpenRead(path))
                 {
-                    XLIFF xliff = (XLIFF)new XmlSerializer(typeof(XLIFF), overrides).Deserialize(stream);
+                    XLIFF xliff = (XLIFF)new XmlSerializer(typeof(XLIFF)).Deserialize(stream);
                     foreach (TransUnit unit in xliff.TransUnits)
                     {
                         if (unit.resname != null)

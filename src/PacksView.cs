@@ -25,8 +25,7 @@ public class PacksView : View
 
     void OnEnable()
     {
-        // Count zero is also rebuilt here, but UpdatePacksView returns early once the list exists,
-        // even if empty.
+        // Count zero (no catalog yet) is also rebuilt here.
         if (_displayedPacks == null || _displayedPacks.Count == 0)
         {
             UpdatePacksView();
@@ -35,7 +34,7 @@ public class PacksView : View
 
     public void UpdatePacksView()
     {
-        if (_displayedPacks != null)
+        if (_displayedPacks != null && _displayedPacks.Count > 0)
             return;
 
         _displayedPacks = new List<GameObject>();

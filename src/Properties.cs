@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text.Json;
@@ -67,8 +66,8 @@ public class Properties
 
     /// <summary>
     /// Converts a decoded JSON value to the given type with the plain Convert rules (invariant
-    /// culture), enums from their name or number, lists element by element. False when it does
-    /// not convert.
+    /// culture), enums from their name or number. False when it does not convert (a list or an
+    /// object into a field of another type: the model's own handler reads those).
     /// </summary>
     internal static bool TryConvert(object value, Type type, out object result)
     {
@@ -93,23 +92,6 @@ public class Properties
             if (value is IConvertible && typeof(IConvertible).IsAssignableFrom(target))
             {
                 result = Convert.ChangeType(value, target, CultureInfo.InvariantCulture);
-                return true;
-            }
-            IList list = value as IList;
-            if (list != null && target.IsGenericType && target.GetGenericTypeDefinition() == typeof(List<>))
-            {
-                Type itemType = target.GetGenericArguments()[0];
-                IList converted = (IList)Activator.CreateInstance(target);
-                foreach (object item in list)
-                {
-                    object convertedItem;
-                    if (!TryConvert(item, itemType, out convertedItem))
-                    {
-                        return false;
-                    }
-                    converted.Add(convertedItem);
-                }
-                result = converted;
                 return true;
             }
         }

@@ -33,6 +33,8 @@ public class TokenzView : View
         // Counts refresh on model updates only while enabled, and the handler is removed on
         // disable.
         UrbanPlayers.Instance.Player.OnUpdateModel += UpdateTokenzLeft;
+        // The Tokenz packs arrive after the shop's last display update.
+        UpdateTokenzView();
     }
 
     void OnDisable()
@@ -52,7 +54,7 @@ public class TokenzView : View
         // Counts refresh on every call, before the once-only pack build check.
         UpdateTokenzLeft();
 
-        if (_displayedPacks != null)
+        if (_displayedPacks != null && _displayedPacks.Count > 0)
             return;
 
         _displayedPacks = new List<GameObject>();

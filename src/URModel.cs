@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -54,7 +53,7 @@ public class URModel
             return false;
         }
         object current = field.GetValue(this);
-        if (Equals(current, converted) || SameItems(current as IList, converted as IList))
+        if (Equals(current, converted))
         {
             return false;
         }
@@ -89,21 +88,5 @@ public class URModel
             }
         }
         return null;
-    }
-
-    private static bool SameItems(IList a, IList b)
-    {
-        if (a == null || b == null || a.Count != b.Count)
-        {
-            return false;
-        }
-        for (int i = 0; i < a.Count; i++)
-        {
-            if (!Equals(a[i], b[i]))
-            {
-                return false;
-            }
-        }
-        return true;
     }
 }

@@ -12,6 +12,7 @@ namespace Selravex.Vendetta
         [XmlElement("file")]
         public FileXLIFF file;
 
+        [XmlIgnore]
         public List<TransUnit> TransUnits
         {
             get

@@ -1,0 +1,165 @@
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+public class MessageTests : GameTest
+{
+    private MessagesView Mailbox()
+    {
+        SceneBuilder.MakePopups();
+        Make<SoundManager>();
+        Make<CameraEffectMng>();
+        LocalPlayer("{\"id\":1,\"name\":\"Rex\"}");
+        Reply("players.getPrivatesMessages", "{\"totalCountPages\":3,\"unreadMessagesTotal\":1,\"nbTotalMessages\":7}",
+            "[" + Mail(1, "Hi", false, 2, "Zed") + "," + Mail(2, "Welcome", true, 3, "Kate") + "," + Mail(3, "Again", true, 2, "Zed") + "]");
+        Transform prefabs = new GameObject("Prefabs").transform;
+        prefabs.gameObject.SetActive(false);
+        MessageItem row = Make<MessageItem>("Row", prefabs, r =>
+        {
+            r.gameObject.AddComponent<CanvasGroup>();
+            r.answerInputField.placeholder = r.answerInputField.gameObject.AddComponent<Text>();
+            Make<TextMeshProUGUI>("Label", r.sendButton.transform);
+        });
+        MessagesView view = Make<MessagesView>("MessagesView", null, v =>
+        {
+            v.prefabMailItem = row.gameObject;
+            v.paginationPanel.SetParent(v.contentMailPanel, false);
+            v.notificationIcon = Make<NotificationIcon>("Badge", v.transform, null, false);
+            v.popupNewMessage = Make<PopupNewMessage>("PopupNewMessage", v.transform, p =>
+            {
+                p.gameObject.AddComponent<RectTransform>();
+                foreach (InputField field in new[] { p.toTxtField, p.subjectTxtField, p.mailTxtField })
+                {
+                    field.onValueChanged.AddListener(_ => p.OnValueChange());
+                }
+            }, false);
+        });
+        return view;
+    }
+
+    private MessagesView MailboxWithPage()
+    {
+        MessagesView view = Mailbox();
+        view.RefreshMessageList();
+        Until(() => view.contentMailPanel.childCount == 4);
+        return view;
+    }
+
+    private static string Mail(int id, string subject, bool read, int from, string name)
+    {
+        return "{\"messageID\":" + id + ",\"messageSubject\":\"" + subject + "\",\"messageBody\":\"Body " + id + "\",\"messageTimestamp\":0,\"isReaded\":"
+            + (read ? "true" : "false") + ",\"otherPlayer\":{\"id\":" + from + ",\"name\":\"" + name + "\",\"pictureURL\":\"p" + from + ".png\"}}";
+    }
+
+    private static MessageItem[] Rows(MessagesView view)
+    {
+        return view.contentMailPanel.GetComponentsInChildren<MessageItem>();
+    }
+
+    [Fact]
+    public void TheMailboxShowsThePageWithCountersAndTurnsPages()
+    {
+        MessagesView view = MailboxWithPage();
+        Assert.Equal(("players.getPrivatesMessages", 0, 5), (Server.Calls[0].name, (int)Server.Calls[0].parameters["page"], (int)Server.Calls[0].parameters["nbPerPage"]));
+        Assert.Equal("You have 7 messages with 1 unread", view.pageSubtitle.text);
+        Assert.Equal(new[] { "Hi", "Welcome", "Again" }, Rows(view).Select(r => r.titleTxt.text));
+        Assert.Equal(3, view.paginationPanel.GetSiblingIndex());
+        Assert.Equal(("1/3", false, true), (view.paginationTxt.text, view.leftNavBtn.interactable, view.rightNavBtn.interactable));
+        Assert.Equal(("1", true), (view.notificationIcon.countTxt.text, view.notificationIcon.gameObject.activeSelf));
+        view.gameObject.SetActive(false);
+        view.gameObject.SetActive(true);
+        Frames.Step(0.02f);
+        Assert.Equal((3, "1/3", "You have 7 messages with 1 unread"), (Rows(view).Length, view.paginationTxt.text, view.pageSubtitle.text));
+        view.OnPreviousPage();
+        Run(0.5f);
+        Assert.Single(Server.Calls);
+        view.OnNextPage();
+        Assert.Equal(("2/3", true, true), (view.paginationTxt.text, view.leftNavBtn.interactable, view.rightNavBtn.interactable));
+        Until(() => Server.Calls.Count == 2 && Rows(view).Length == 3);
+        Assert.Equal(1, (int)Server.Calls[1].parameters["page"]);
+    }
+
+    [Fact]
+    public void AMailIsReadAnsweredAndDeleted()
+    {
+        MessagesView view = MailboxWithPage();
+        Reply("players.sendPrivateMessage", "{}");
+        Reply("players.removePrivateMessage", "{}");
+        Reply("players.setPrivateMessageRead", "{}");
+        MessageItem[] rows = Rows(view);
+        MessageItem zed = rows[0], kate = rows[1];
+        Assert.Equal(("Hi", "Zed, " + new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc).ToLocalTime().ToString("f"), "Zed=>Rex", "Body 1"),
+            (zed.titleTxt.text, zed.fromDateTxt.text, zed.fromToTxt.text, zed.mailContentTxt.text));
+        Assert.Equal((false, true), (zed.readIcon.activeSelf, zed.unReadIcon.activeSelf));
+
+        zed.OnSelect(new BaseEventData(null));
+        Assert.Equal((true, false), (zed.readIcon.activeSelf, zed.unReadIcon.activeSelf));
+        Until(() => Server.Calls.Count == 2);
+        zed.OnSelect(new BaseEventData(null));
+        Run(0.5f);
+        Assert.Equal(("players.setPrivateMessageRead", 1, 2), (Server.Calls[1].name, (int)Server.Calls[1].parameters["messageID"], Server.Calls.Count));
+
+        Assert.False(zed.sendButton.interactable);
+        zed.answerInputField.text = "Yo";
+        zed.OnInputFieldValueChange();
+        Assert.True(zed.sendButton.interactable);
+        zed.OnSendClick();
+        Until(() => zed.sendButton.GetComponentInChildren<TextMeshProUGUI>().text == "Answered");
+        Assert.Equal(("players.sendPrivateMessage", "2", "Re: Hi", "Yo"), (Server.Calls[2].name, (string)Server.Calls[2].parameters["to"],
+            (string)Server.Calls[2].parameters["subject"], (string)Server.Calls[2].parameters["body"]));
+        Assert.False(zed.answerInputField.interactable || zed.sendButton.interactable);
+
+        Assert.False(kate.answerInputField.interactable);
+        kate.OnDelete();
+        Until(() => kate == null);
+        Assert.Equal(("players.removePrivateMessage", 2), (Server.Calls[3].name, (int)Server.Calls[3].parameters["messageID"]));
+
+        Server.Stop();
+        rows[2].answerInputField.text = "Again?";
+        rows[2].OnInputFieldValueChange();
+        rows[2].OnSendClick();
+        Assert.False(rows[2].sendButton.interactable);
+        ErrorPopup error = PopupMng.Instance.popups.OfType<ErrorPopup>().Single();
+        Until(() => error.gameObject.activeSelf);
+        Assert.True(rows[2].sendButton.interactable);
+    }
+
+    [Fact]
+    public void ANewMessageIsSentFromThePopup()
+    {
+        MessagesView view = Mailbox();
+        PopupNewMessage popup = view.popupNewMessage;
+        ErrorPopup error = PopupMng.Instance.popups.OfType<ErrorPopup>().Single();
+        Reply("players.sendPrivateMessage", "{}");
+        view.OnNewMessage();
+        Assert.True(popup.gameObject.activeSelf && CameraEffectMng.Instance.IsBlurred);
+        Run(0.6f);
+        Assert.Equal(Vector3.one, popup.transform.localScale);
+        popup.toTxtField.text = "Zed";
+        popup.subjectTxtField.text = "Yo";
+        Assert.False(popup.sendButton.interactable);
+        popup.mailTxtField.text = "Hello";
+        Assert.True(popup.sendButton.interactable);
+        popup.OnSend();
+        Assert.Equal("", popup.toTxtField.text + popup.subjectTxtField.text + popup.mailTxtField.text);
+        Until(() => !popup.gameObject.activeSelf);
+        Assert.Equal(("players.sendPrivateMessage", "Zed", "Yo", "Hello"), (Server.Calls[0].name, (string)Server.Calls[0].parameters["to"],
+            (string)Server.Calls[0].parameters["subject"], (string)Server.Calls[0].parameters["body"]));
+        Assert.False(CameraEffectMng.Instance.IsBlurred);
+
+        Server.Stop();
+        view.OnNewMessage();
+        popup.toTxtField.text = popup.subjectTxtField.text = popup.mailTxtField.text = "x";
+        popup.OnSend();
+        Until(() => error.gameObject.activeSelf);
+        Assert.True(popup.gameObject.activeSelf);
+
+        popup.toTxtField.text = "Kate";
+        popup.OnCancel();
+        Run(0.5f);
+        Assert.Equal(("", false), (popup.toTxtField.text, popup.gameObject.activeSelf));
+    }
+}
