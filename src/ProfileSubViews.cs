@@ -175,7 +175,7 @@ public class ProfileSubViews : View
             return;
         }
 
-        pseudoInputField.text = pseudoTxt.text;
+        pseudoInputField.text = pseudoTxt.text = _targetPlayer.Name;
         pseudoTxt.gameObject.SetActive(false);
         pseudoInputField.gameObject.SetActive(true);
         confirmChangePseudoButton.gameObject.SetActive(true);
@@ -224,7 +224,7 @@ public class ProfileSubViews : View
 
     public void OnEditBio()
     {
-        bioInputField.text = bioText.text;
+        bioInputField.text = _targetPlayer.Bio.Length > 0 ? _targetPlayer.Bio : NO_BIO_TEXT;
 
         bioText.gameObject.SetActive(false);
         bioInputField.gameObject.SetActive(true);

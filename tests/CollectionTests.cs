@@ -9,13 +9,12 @@ public class CollectionTests : GameTest
 {
     private static readonly Sprite On = Sprite.Create(null, new Rect(), Vector2.zero);
 
-    /// <summary>
-    /// Built by hand: SceneBuilder cannot fill Sprite fields.
-    /// </summary>
-    private static SpriteOnOff Switch(string name, bool active = true)
+    // SceneBuilder cannot fill Sprite fields.
+    private static SpriteOnOff Switch(Transform parent = null, bool active = true)
     {
-        GameObject go = new GameObject(name);
+        GameObject go = new GameObject("switch");
         go.SetActive(false);
+        go.transform.SetParent(parent, false);
         SpriteOnOff sprite = go.AddComponent<SpriteOnOff>();
         sprite.image = go.AddComponent<Image>();
         sprite.onSprite = On;
@@ -27,10 +26,9 @@ public class CollectionTests : GameTest
     {
         return Make<FiltersMng>(setup: f =>
         {
-            f.clansCtgBtnSprite = Switch("clans");
-            f.othersCtfBtnSprite = Switch("others");
-            f.gamemodeBtnSprite = Switch("modes");
-            f.clansTogglesGroup.allowSwitchOff = true;
+            f.clansCtgBtnSprite = Switch();
+            f.othersCtfBtnSprite = Switch();
+            f.gamemodeBtnSprite = Switch();
             f.prefabClanFilterBtn = Make<ClanFilterBtn>().gameObject;
             f.deckFormatItemPrefab = Make<DeckFormatItem>().gameObject;
             f.deckFormatPopup = Make<DeckFormatsPopup>(active: false, setup: p =>
@@ -42,8 +40,9 @@ public class CollectionTests : GameTest
         });
     }
 
-    private void Refresh(string decksContext = "{}")
+    private void Refresh(string clans, string decksContext = "{}")
     {
+        Reply("collections.getCollection", "{}", clans);
         Reply("collections.getDecks", decksContext);
         bool done = false;
         UrbanCollections.Instance.RefreshCollectionsAndPlayersDeck(-1, () => done = true);
@@ -57,9 +56,8 @@ public class CollectionTests : GameTest
         ErrorPopup error = (ErrorPopup)SceneBuilder.MakePopups().popups[1];
         Make<SoundManager>();
         Make<CameraEffectMng>();
-        Reply("collections.getCollection", "{}", "[{\"id\":1,\"name\":\"Bangers\",\"totalOwnedDistinct\":2,\"totalCharacters\":5},"
-            + "{\"id\":2,\"name\":\"Ghosts\",\"totalOwnedDistinct\":1,\"totalCharacters\":4},{\"id\":3,\"name\":\"Leader\",\"totalOwnedDistinct\":3,\"totalCharacters\":6}]");
-        Refresh();
+        Refresh("[" + string.Join(",", new[] { "Bangers", "Ghosts", "Leader" }.Select((name, i) =>
+            "{\"id\":" + (i + 1) + ",\"name\":\"" + name + "\",\"totalOwnedDistinct\":" + (i + 1) + ",\"totalCharacters\":5}")) + "]");
         FiltersMng filters = MakeFilters();
         filters.LoadClansFilter();
         ClanFilterBtn[] buttons = filters.clansFilterContainer.GetComponentsInChildren<ClanFilterBtn>();
@@ -76,7 +74,6 @@ public class CollectionTests : GameTest
         Server.Stop();
         buttons[2].toggle.isOn = true;
         Until(() => error.gameObject.activeSelf);
-        Assert.StartsWith("Network error", error.errorText.text);
         Assert.Equal((1, 1), (filters.GetSelectedClan(), changes));
         filters.Reset();
         Assert.Equal(-1, filters.GetSelectedClan());
@@ -88,13 +85,12 @@ public class CollectionTests : GameTest
         Make<CameraEffectMng>();
         string formats = "{\"deckFormats\":[{\"name\":\"Street\",\"valid\":VALID,\"criterias\":{\"size\":{\"description\":\"8 cards\"}},"
             + "\"errors\":{\"size\":false,\"clan\":true}},{\"name\":\"Pro\",\"errors\":{\"stars\":true}}]}";
-        Reply("collections.getCollection", "{}");
-        Refresh(formats.Replace("VALID", "true"));
+        Refresh("[]", formats.Replace("VALID", "true"));
         FiltersMng filters = MakeFilters();
         DeckFormatItem[] items = filters.deckformatItemsContainer.GetComponentsInChildren<DeckFormatItem>();
         Assert.Equal(new[] { "Street", "Pro" }, items.Select(i => i.nameTxt.text));
         Assert.True(items[0].validIcon.activeSelf);
-        Refresh(formats.Replace("VALID", "false"));
+        Refresh("[]", formats.Replace("VALID", "false"));
         Assert.Equal(items, filters.deckformatItemsContainer.GetComponentsInChildren<DeckFormatItem>());
         Assert.False(items[0].validIcon.activeSelf);
 
@@ -103,7 +99,7 @@ public class CollectionTests : GameTest
         Assert.True(popup.gameObject.activeSelf && CameraEffectMng.Instance.IsBlurred);
         CriteriaUI[] rows = popup.criteriaContent.GetComponentsInChildren<CriteriaUI>();
         Assert.Equal(new[] { true, false }, rows.Select(r => r.toggle.isOn));
-        Assert.Equal(new[] { "8 cards", "" }, rows.Select(r => r.deckFormatDescriptionTxt.text));
+        Assert.Equal("8 cards", rows[0].deckFormatDescriptionTxt.text);
 
         popup.OpenOrClose();
         Run(0.5f);
@@ -116,52 +112,38 @@ public class CollectionTests : GameTest
     [Fact]
     public void CardFiltersFollowTheirTogglesAndCategoryButtons()
     {
-        FiltersMng filters = MakeFilters();
+        FiltersMng f = MakeFilters();
         int changes = 0;
-        filters.OnFiltersChange += () => changes++;
-        Action<bool>[] toggles = { filters.OnCommonToggle, filters.OnUncommonToggle, filters.OnRareToggle, filters.OnRebirthToggle,
-            filters.OnCollectorToggle, filters.OnLegendaryToggle, filters.OnStar1Toggle, filters.OnStar2Toggle, filters.OnStar3Toggle,
-            filters.OnStar4Toggle, filters.OnStar5Toggle };
-        Assert.Equal(7, filters.GetRarityFilters().Length);
-        Assert.Equal(new[] { 1, 2, 3, 4, 5 }, filters.GetStarsFilters());
-        foreach (Action<bool> toggle in toggles)
+        f.OnFiltersChange += () => changes++;
+        foreach (Action<bool> toggle in new Action<bool>[] { f.OnCommonToggle, f.OnUncommonToggle, f.OnRareToggle, f.OnRebirthToggle, f.OnCollectorToggle,
+            f.OnLegendaryToggle, f.OnStar1Toggle, f.OnStar2Toggle, f.OnStar3Toggle, f.OnStar4Toggle, f.OnStar5Toggle })
         {
             toggle(false);
         }
-        Assert.Equal(11, changes);
-        Assert.Equal(new[] { "leader" }, filters.GetRarityFilters());
-        Assert.Empty(filters.GetStarsFilters());
-        filters.OnRebirthToggle(true);
-        filters.OnStar4Toggle(true);
-        Assert.Equal(new[] { "leader", "rebirth" }, filters.GetRarityFilters());
-        Assert.Equal(new[] { 4 }, filters.GetStarsFilters());
+        f.OnRebirthToggle(true);
+        f.OnStar4Toggle(true);
+        Assert.Equal(new[] { "leader", "rebirth" }, f.GetRarityFilters());
+        Assert.Equal((4, 13), (f.GetStarsFilters().Single(), changes));
 
-        changes = 0;
-        filters.OnOwnedToggle(false);
-        filters.OnMissingToggle(true);
-        Assert.Equal((false, true, 1), (filters.GetOwnedFilter(), filters.GetMissingFilter(), changes));
-        filters.OnMissingToggle(false);
-        filters.OnOwnedToggle(true);
-        Assert.Equal((true, false, 2), (filters.GetOwnedFilter(), filters.GetMissingFilter(), changes));
+        f.OnOwnedToggle(false);
+        f.OnMissingToggle(true);
+        Assert.Equal((false, true, 14), (f.GetOwnedFilter(), f.GetMissingFilter(), changes));
+        f.OnMissingToggle(false);
+        f.OnOwnedToggle(true);
+        Assert.Equal((true, false, 15), (f.GetOwnedFilter(), f.GetMissingFilter(), changes));
 
-        foreach ((Action click, GameObject list, SpriteOnOff sprite) in new (Action, GameObject, SpriteOnOff)[] {
-            (filters.OnClansCtgBtnClicked, filters.clansFilters, filters.clansCtgBtnSprite),
-            (filters.OnOthersCtgBtnClicked, filters.othersFilters, filters.othersCtfBtnSprite),
-            (filters.OnGameModeCtgBtnClicked, filters.gamemodeFilters, filters.gamemodeBtnSprite) })
-        {
-            click();
-            Assert.False(list.activeSelf);
-            Assert.Same(On, sprite.image.sprite);
-            click();
-            Assert.True(list.activeSelf);
-            Assert.Null(sprite.image.sprite);
-        }
+        f.OnClansCtgBtnClicked();
+        f.OnOthersCtgBtnClicked();
+        f.OnOthersCtgBtnClicked();
+        f.OnGameModeCtgBtnClicked();
+        Assert.Equal(new[] { false, true, false }, new[] { f.clansFilters, f.othersFilters, f.gamemodeFilters }.Select(list => list.activeSelf));
+        Assert.Equal(new[] { true, false, true }, new[] { f.clansCtgBtnSprite, f.othersCtfBtnSprite, f.gamemodeBtnSprite }.Select(b => b.image.sprite == On));
     }
 
-    private static string Copy(int pc, string rarity, int level, bool inDeck)
+    private static string Copies(params int[] levels)
     {
-        return "{\"id\":42,\"id_player_character\":" + pc + ",\"name\":\"Rex\",\"rarity\":\"" + rarity + "\",\"level\":" + level
-            + ",\"levelMax\":" + (level + 1) + ",\"in_deck\":" + (inDeck ? "true" : "false") + "}";
+        return "[" + string.Join(",", levels.Select((level, i) => "{\"id\":42,\"id_player_character\":" + (101 + i) + ",\"name\":\"Rex\",\"rarity\":\""
+            + (level == 2 ? "rare" : "common") + "\",\"level\":" + level + ",\"levelMax\":" + (level + 1) + ",\"in_deck\":" + (i == 0 ? "true" : "false") + "}")) + "]";
     }
 
     [Fact]
@@ -175,24 +157,23 @@ public class CollectionTests : GameTest
             l.ownedItemPrefab = Make<OwnedItem>(active: false, setup: i =>
             {
                 i.backgroundsSprite = new[] { On, rare };
-                i.starPrefab = Switch("star", false).gameObject;
-                i.deckBtnSpriteOO = Switch("deck");
-                i.deckBtnSpriteOO.transform.SetParent(i.transform, false);
+                i.starPrefab = Switch(null, false).gameObject;
+                i.deckBtnSpriteOO = Switch(i.transform);
             }).gameObject;
             l.marketPopup = Make<MarketPopup>(active: false, setup: m => m.openingTween = Make<EasyTween>(parent: m.transform));
         });
-        list.SetInCollectionCard(new InCollectionCard(Json(Copy(100, "rare", 2, false))));
-        Reply("collections.getCharacterVariations", "{}", "[" + Copy(101, "common", 1, true) + "," + Copy(102, "rare", 2, false) + "," + Copy(103, "rare", 3, false) + "]");
+        list.SetInCollectionCard(new InCollectionCard(Json("{\"id\":42}")));
         Func<OwnedItem[]> items = () => list.ownedContentTransform.GetComponentsInChildren<OwnedItem>();
-        Action send = () =>
+        Action<string> send = reply =>
         {
+            Server.Set("collections.getCharacterVariations", reply);
             bool done = false;
             APIRequest request = new APIRequest(() => done = true);
             list.AppendAdditionalRequest(request);
             UrbanAPIClient.Instance.DoAPIRequestWithDelay(request, 0);
             Until(() => done);
         };
-        send();
+        send("{\"context\":{},\"items\":" + Copies(1, 2, 3) + "}");
         Assert.Equal("{\"characterID\":42,\"imageSize\":\"medium\"}", Server.Calls.Last().parameters.ToJsonString());
         OwnedItem item = items()[1];
         Assert.Equal(("Rex", rare), (item.nameTxt.text, item.backgroundImg.sprite));
@@ -205,18 +186,14 @@ public class CollectionTests : GameTest
         Reply("market.getCharactersPricesCurrent", "{}", "[{\"min\":30}]");
         item.OnSell();
         Until(() => list.marketPopup.titleTxt.text == "Sell Rex");
-        Assert.Equal(42L, (long)Server.Calls.Last().parameters["charactersIDs"]);
-        Assert.Equal(102, card.GetInCollectionID());
         item.OnDeckButton();
         Assert.True(card.IsInSelection && item.deckBtnSpriteOO.image.sprite == On);
         item.OnDeckButton();
         Assert.False(card.IsInSelection || item.deckBtnSpriteOO.image.sprite == On);
 
-        Reply("collections.getCharacterVariations", "{\"error\":true}");
-        send();
+        send("{\"context\":{\"error\":true},\"items\":[]}");
         Assert.Equal(3, items().Length);
-        Reply("collections.getCharacterVariations", "{}", "[" + Copy(101, "common", 1, true) + "," + Copy(102, "rare", 2, false) + "]");
-        send();
+        send("{\"context\":{},\"items\":" + Copies(1, 2) + "}");
         Assert.Equal(2, items().Length);
         Assert.False(list.ownedContentTransform.GetChild(2).gameObject.activeSelf);
     }

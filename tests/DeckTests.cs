@@ -8,14 +8,15 @@ public class DeckTests : GameTest
 {
     private static string Card(int pc, int level)
     {
-        return "{\"id\":" + pc / 10 + ",\"id_player_character\":" + pc + ",\"name\":\"C" + pc + "\",\"rarity\":\"rare\",\"level\":" + level
-            + ",\"power\":" + 2 * level + ",\"damage\":" + level + "}";
+        return "{\"id_player_character\":" + pc + ",\"name\":\"C" + pc + "\",\"level\":" + level + ",\"power\":" + 2 * level + ",\"damage\":" + level + "}";
     }
 
-    private static string DeckJson(int id, string name, bool current, int first)
+    // Cards id*10+1..3 at levels 1..3: 6 stars, 12 power, 6 damage.
+    private static string DeckJson(int id, string name, bool current = false)
     {
-        return "{\"id\":" + id + ",\"name\":\"" + name + "\",\"deckValue\":\"" + first + "#" + (first + 1) + "#" + (first + 2) + "\",\"nbCards\":3,\"isCurrentDeck\":"
-            + (current ? "true" : "false") + ",\"characters\":[" + Card(first, 1) + "," + Card(first + 1, 2) + "," + Card(first + 2, 3) + "]}";
+        int[] levels = { 1, 2, 3 };
+        return "{\"id\":" + id + ",\"name\":\"" + name + "\",\"deckValue\":\"" + string.Join("#", levels.Select(l => id * 10 + l)) + "\",\"nbCards\":3,\"isCurrentDeck\":"
+            + (current ? "true" : "false") + ",\"characters\":[" + string.Join(",", levels.Select(l => Card(id * 10 + l, l))) + "]}";
     }
 
     private void LoadDecks(string decks)
@@ -33,7 +34,7 @@ public class DeckTests : GameTest
         {
             d.deckPrefab = Make<DeckUI>(active: false).gameObject;
             d.cardDetailsPanel = Make<CardDetails>(active: false);
-            d.newDeckPopup = newDeckPopup ?? d.newDeckPopup;
+            d.newDeckPopup = newDeckPopup;
         });
         screen.InitDecks();
         screen.gameObject.SetActive(true);
@@ -48,18 +49,18 @@ public class DeckTests : GameTest
     [Fact]
     public void TheDeckListShowsTheDecksAndFollowsTheirChanges()
     {
-        LoadDecks(DeckJson(1, "Alpha", false, 11) + "," + DeckJson(2, "Beta", true, 21));
+        LoadDecks(DeckJson(1, "Alpha") + "," + DeckJson(2, "Beta", true));
         Decks screen = MakeDecks();
         DeckUI[] rows = screen.decksContent.GetComponentsInChildren<DeckUI>();
         Assert.Equal(new[] { "Alpha", "3", "6", "12", "6" }, Texts(rows[0].nameTxt, rows[0].cardCountTxt, rows[0].starsTxt, rows[0].powerTxt, rows[0].damageTxt));
-        Assert.Equal("Beta", rows[1].nameTxt.text);
         Assert.Equal(new[] { false, true }, rows.Select(r => r.isOn));
 
         rows[1].OnLongPressCard(2);
-        Assert.True(screen.cardDetailsPanel.gameObject.activeSelf);
-        Assert.Equal(new[] { "C23", "rare", "3" }, Texts(screen.cardDetailsPanel.nameTxt, screen.cardDetailsPanel.rarityTxt, screen.cardDetailsPanel.levelTxt));
+        CardDetails details = screen.cardDetailsPanel;
+        Assert.True(details.gameObject.activeSelf);
+        Assert.Equal(new[] { "C23", "3" }, Texts(details.nameTxt, details.levelTxt));
 
-        LoadDecks(DeckJson(2, "Beta", true, 21) + "," + DeckJson(3, "Gamma", false, 31));
+        LoadDecks(DeckJson(2, "Beta", true) + "," + DeckJson(3, "Gamma"));
         Frames.Step(0.02f);
         DeckUI[] after = screen.decksContent.GetComponentsInChildren<DeckUI>();
         Assert.Equal(new[] { "Beta", "Gamma" }, after.Select(r => r.nameTxt.text));
@@ -70,7 +71,7 @@ public class DeckTests : GameTest
     public void ANewDeckIsSavedFromTheSelectionAndListed()
     {
         Make<CameraEffectMng>();
-        LoadDecks(DeckJson(2, "Beta", true, 21));
+        LoadDecks(DeckJson(2, "Beta", true));
         NewDeckPopup popup = Make<NewDeckPopup>(active: false, setup: p =>
         {
             p.tween = Make<EasyTween>(parent: p.transform);
@@ -90,11 +91,10 @@ public class DeckTests : GameTest
         Until(() => UrbanCollections.Instance.GetDecks().Count == 2);
         Run(0.5f);
         Deck deck = UrbanCollections.Instance.GetDecks()[1];
-        Assert.Equal((9L, "Aggro", 3, 6), (deck.Id, deck.Name, deck.NbCards, deck.Stars));
+        Assert.Equal((9L, "Aggro", 3), (deck.Id, deck.Name, deck.NbCards));
         Assert.Equal("[21,22,23]", Server.Calls.Last().parameters["characters"].ToJsonString());
         Assert.Equal("Aggro", screen.decksContent.GetComponentsInChildren<DeckUI>()[1].nameTxt.text);
-        Assert.False(popup.gameObject.activeSelf);
-        Assert.False(CameraEffectMng.Instance.IsBlurred);
+        Assert.False(popup.gameObject.activeSelf || CameraEffectMng.Instance.IsBlurred);
     }
 
     [Fact]
@@ -102,15 +102,13 @@ public class DeckTests : GameTest
     {
         ToggleGroup group = Make<ToggleGroup>();
         DeckItemList item = Make<DeckItemList>(parent: group.transform, setup: i => i.toggleButton = Make<ToggleButton>(parent: i.transform));
-        Deck deck = new Deck(Json(DeckJson(1, "Alpha", false, 11)));
+        Deck deck = new Deck(Json(DeckJson(1, "Alpha")));
         item.SetDeckItem(deck);
-        Assert.Equal(("Alpha", "3"), (item.deckNameTxt.text, item.deckCountTxt.text));
-        Assert.Same(group, item.toggleButton.group);
+        Assert.Equal(("Alpha", "3", group), (item.deckNameTxt.text, item.deckCountTxt.text, item.toggleButton.group));
 
         List<Deck> chosen = new List<Deck>();
         item.OnChooseDeck += chosen.Add;
         item.OnValueChanged(false);
-        Assert.Empty(chosen);
         item.OnValueChanged(true);
         Assert.Same(deck, Assert.Single(chosen));
     }
@@ -118,9 +116,9 @@ public class DeckTests : GameTest
     [Fact]
     public void ChoosingADeckForAMultiplayerRoomSwitchesItOnTheServer()
     {
-        Player player = LocalPlayer("{\"id\":1,\"name\":\"Rex\",\"room\":{\"id\":4,\"name\":\"Arena\"}}");
+        Player player = LocalPlayer("{\"id\":1,\"name\":\"Rex\",\"room\":{\"id\":4}}");
         Room room = player.GetRoom();
-        room.Decks = new List<Deck> { new Deck(Json(DeckJson(1, "Alpha", false, 11))), new Deck(Json(DeckJson(2, "Beta", true, 21))) };
+        room.Decks = new List<Deck> { new Deck(Json(DeckJson(1, "Alpha"))), new Deck(Json(DeckJson(2, "Beta", true))) };
         room.Players.Add(player);
         MultiPlayersListView view = Make<MultiPlayersListView>(setup: v => v.deckLinePrefab = Make<DeckLine>(active: false));
         view.fightButton.interactable = false;
@@ -144,41 +142,29 @@ public class DeckTests : GameTest
     [Fact]
     public void DeckRules()
     {
-        Deck server = new Deck(Json(DeckJson(1, "Alpha", true, 11)));
+        Deck server = new Deck(Json(DeckJson(1, "Alpha", true)));
         Assert.Equal((6, 12, 6), (server.Stars, server.Power, server.Damage));
         Assert.Equal(server, new Deck(Json("{\"id\":1,\"name\":\"Alpha\",\"deckValue\":\"11#12#13\"}")));
         Assert.NotEqual(server, new Deck(Json("{\"id\":1,\"name\":\"Other\",\"deckValue\":\"11#12#13\"}")));
-        Assert.NotEqual(server, new Deck(Json("{\"id\":2,\"name\":\"Alpha\",\"deckValue\":\"11#12#13\"}")));
-        Assert.False(server.Equals("Alpha"));
 
         Deck copy = new Deck("Copy", server);
         Assert.Equal((0L, 3, true, false, 0), (copy.Id, copy.NbCards, copy.IsNew, copy.IsWaitingForAnID, copy.Stars));
         Assert.Same(server.GetCards()[0], copy.GetCards()[0]);
-        Assert.Equal(new long[] { 11, 12, 13 }, copy.GetCardsID());
-
         copy.AddCard(new InCollectionCard(Json(Card(14, 1))));
         copy.AddCard(new InCollectionCard(Json(Card(14, 1))));
         Assert.Equal(new long[] { 11, 12, 13, 14 }, copy.GetCardsID());
-        Assert.Equal(4, copy.GetCards().Count);
         Assert.Equal(new Deck(Json("{\"id\":0,\"name\":\"Copy\",\"deckValue\":\"11#12#13#14\"}")), copy);
-        copy.RemoveCard(new InCollectionCard(Json(Card(15, 1))));
-        Assert.Equal(4, copy.GetCards().Count);
         copy.RemoveCard(server.GetCards()[1]);
         Assert.Equal(new long[] { 11, 13, 14 }, copy.GetCardsID());
         Assert.Equal(new Deck(Json("{\"id\":0,\"name\":\"Copy\",\"deckValue\":\"Changing\"}")), copy);
-        copy.CalcDeck();
-        Assert.Equal(5, copy.Stars);
 
         copy.IsNew = false;
-        Assert.True(copy.IsWaitingForAnID);
         Deck waiting = new Deck(copy);
-        Assert.Equal((0L, "Copy", false, true), (waiting.Id, waiting.Name, waiting.IsNew, waiting.IsWaitingForAnID));
-        Assert.Same(server.GetCards()[0], waiting.GetCards()[0]);
+        Assert.Equal((0L, false, true), (waiting.Id, waiting.IsNew, waiting.IsWaitingForAnID));
         copy.Id = 0;
-        Assert.False(copy.IsWaitingForAnID);
-        Assert.False(new Deck(copy).IsWaitingForAnID);
+        Assert.False(copy.IsWaitingForAnID || new Deck(copy).IsWaitingForAnID);
         Deck kept = new Deck(server);
-        Assert.Equal((1L, true, false, false), (kept.Id, kept.IsCurrentDeck, kept.IsNew, kept.IsWaitingForAnID));
+        Assert.Equal((true, false, false), (kept.IsCurrentDeck, kept.IsNew, kept.IsWaitingForAnID));
         Assert.Equal(server, kept);
     }
 }

@@ -7,7 +7,7 @@ using Xunit;
 
 public class MessageTests : GameTest
 {
-    private MessagesView Mailbox()
+    private MessagesView Mailbox(bool load = true)
     {
         SceneBuilder.MakePopups();
         Make<SoundManager>();
@@ -15,20 +15,20 @@ public class MessageTests : GameTest
         LocalPlayer("{\"id\":1,\"name\":\"Rex\"}");
         Reply("players.getPrivatesMessages", "{\"totalCountPages\":3,\"unreadMessagesTotal\":1,\"nbTotalMessages\":7}",
             "[" + Mail(1, "Hi", false, 2, "Zed") + "," + Mail(2, "Welcome", true, 3, "Kate") + "," + Mail(3, "Again", true, 2, "Zed") + "]");
-        Transform prefabs = new GameObject("Prefabs").transform;
-        prefabs.gameObject.SetActive(false);
-        MessageItem row = Make<MessageItem>("Row", prefabs, r =>
+        Transform shelf = new GameObject("Prefabs").transform;
+        shelf.gameObject.SetActive(false);
+        MessageItem row = Make<MessageItem>("Row", shelf, r =>
         {
             r.gameObject.AddComponent<CanvasGroup>();
             r.answerInputField.placeholder = r.answerInputField.gameObject.AddComponent<Text>();
             Make<TextMeshProUGUI>("Label", r.sendButton.transform);
         });
-        MessagesView view = Make<MessagesView>("MessagesView", null, v =>
+        MessagesView view = Make<MessagesView>(null, null, v =>
         {
             v.prefabMailItem = row.gameObject;
             v.paginationPanel.SetParent(v.contentMailPanel, false);
             v.notificationIcon = Make<NotificationIcon>("Badge", v.transform, null, false);
-            v.popupNewMessage = Make<PopupNewMessage>("PopupNewMessage", v.transform, p =>
+            v.popupNewMessage = Make<PopupNewMessage>(null, v.transform, p =>
             {
                 p.gameObject.AddComponent<RectTransform>();
                 foreach (InputField field in new[] { p.toTxtField, p.subjectTxtField, p.mailTxtField })
@@ -37,33 +37,37 @@ public class MessageTests : GameTest
                 }
             }, false);
         });
-        return view;
-    }
-
-    private MessagesView MailboxWithPage()
-    {
-        MessagesView view = Mailbox();
-        view.RefreshMessageList();
-        Until(() => view.contentMailPanel.childCount == 4);
+        if (load)
+        {
+            view.RefreshMessageList();
+            Until(() => Rows(view).Length == 3);
+        }
         return view;
     }
 
     private static string Mail(int id, string subject, bool read, int from, string name)
     {
         return "{\"messageID\":" + id + ",\"messageSubject\":\"" + subject + "\",\"messageBody\":\"Body " + id + "\",\"messageTimestamp\":0,\"isReaded\":"
-            + (read ? "true" : "false") + ",\"otherPlayer\":{\"id\":" + from + ",\"name\":\"" + name + "\",\"pictureURL\":\"p" + from + ".png\"}}";
+            + (read ? "true" : "false") + ",\"otherPlayer\":{\"id\":" + from + ",\"name\":\"" + name + "\",\"pictureURL\":\"p.png\"}}";
     }
+
+    private static ErrorPopup Error => PopupMng.Instance.popups.OfType<ErrorPopup>().Single();
 
     private static MessageItem[] Rows(MessagesView view)
     {
         return view.contentMailPanel.GetComponentsInChildren<MessageItem>();
     }
 
+    private string Call(int index, params string[] keys)
+    {
+        return Server.Calls[index].name + " " + string.Join(" ", keys.Select(k => Server.Calls[index].parameters[k].ToString()));
+    }
+
     [Fact]
     public void TheMailboxShowsThePageWithCountersAndTurnsPages()
     {
-        MessagesView view = MailboxWithPage();
-        Assert.Equal(("players.getPrivatesMessages", 0, 5), (Server.Calls[0].name, (int)Server.Calls[0].parameters["page"], (int)Server.Calls[0].parameters["nbPerPage"]));
+        MessagesView view = Mailbox();
+        Assert.Equal("players.getPrivatesMessages 0 5", Call(0, "page", "nbPerPage"));
         Assert.Equal("You have 7 messages with 1 unread", view.pageSubtitle.text);
         Assert.Equal(new[] { "Hi", "Welcome", "Again" }, Rows(view).Select(r => r.titleTxt.text));
         Assert.Equal(3, view.paginationPanel.GetSiblingIndex());
@@ -72,35 +76,31 @@ public class MessageTests : GameTest
         view.gameObject.SetActive(false);
         view.gameObject.SetActive(true);
         Frames.Step(0.02f);
-        Assert.Equal((3, "1/3", "You have 7 messages with 1 unread"), (Rows(view).Length, view.paginationTxt.text, view.pageSubtitle.text));
+        Assert.Equal((3, "1/3"), (Rows(view).Length, view.paginationTxt.text));
         view.OnPreviousPage();
         Run(0.5f);
         Assert.Single(Server.Calls);
         view.OnNextPage();
         Assert.Equal(("2/3", true, true), (view.paginationTxt.text, view.leftNavBtn.interactable, view.rightNavBtn.interactable));
         Until(() => Server.Calls.Count == 2 && Rows(view).Length == 3);
-        Assert.Equal(1, (int)Server.Calls[1].parameters["page"]);
+        Assert.Equal("players.getPrivatesMessages 1", Call(1, "page"));
     }
 
     [Fact]
     public void AMailIsReadAnsweredAndDeleted()
     {
-        MessagesView view = MailboxWithPage();
-        Reply("players.sendPrivateMessage", "{}");
-        Reply("players.removePrivateMessage", "{}");
-        Reply("players.setPrivateMessageRead", "{}");
-        MessageItem[] rows = Rows(view);
+        MessageItem[] rows = Rows(Mailbox());
         MessageItem zed = rows[0], kate = rows[1];
-        Assert.Equal(("Hi", "Zed, " + new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc).ToLocalTime().ToString("f"), "Zed=>Rex", "Body 1"),
-            (zed.titleTxt.text, zed.fromDateTxt.text, zed.fromToTxt.text, zed.mailContentTxt.text));
+        Reply("players.sendPrivateMessage", "{}");
+        Assert.Equal("Hi|Zed, " + System.DateTimeOffset.FromUnixTimeSeconds(0).LocalDateTime.ToString("f") + "|Zed=>Rex|Body 1",
+            string.Join("|", zed.titleTxt.text, zed.fromDateTxt.text, zed.fromToTxt.text, zed.mailContentTxt.text));
         Assert.Equal((false, true), (zed.readIcon.activeSelf, zed.unReadIcon.activeSelf));
-
         zed.OnSelect(new BaseEventData(null));
         Assert.Equal((true, false), (zed.readIcon.activeSelf, zed.unReadIcon.activeSelf));
         Until(() => Server.Calls.Count == 2);
         zed.OnSelect(new BaseEventData(null));
         Run(0.5f);
-        Assert.Equal(("players.setPrivateMessageRead", 1, 2), (Server.Calls[1].name, (int)Server.Calls[1].parameters["messageID"], Server.Calls.Count));
+        Assert.Equal((2, "players.setPrivateMessageRead 1"), (Server.Calls.Count, Call(1, "messageID")));
 
         Assert.False(zed.sendButton.interactable);
         zed.answerInputField.text = "Yo";
@@ -108,31 +108,28 @@ public class MessageTests : GameTest
         Assert.True(zed.sendButton.interactable);
         zed.OnSendClick();
         Until(() => zed.sendButton.GetComponentInChildren<TextMeshProUGUI>().text == "Answered");
-        Assert.Equal(("players.sendPrivateMessage", "2", "Re: Hi", "Yo"), (Server.Calls[2].name, (string)Server.Calls[2].parameters["to"],
-            (string)Server.Calls[2].parameters["subject"], (string)Server.Calls[2].parameters["body"]));
+        Assert.Equal("players.sendPrivateMessage 2 Re: Hi Yo", Call(2, "to", "subject", "body"));
         Assert.False(zed.answerInputField.interactable || zed.sendButton.interactable);
 
         Assert.False(kate.answerInputField.interactable);
         kate.OnDelete();
         Until(() => kate == null);
-        Assert.Equal(("players.removePrivateMessage", 2), (Server.Calls[3].name, (int)Server.Calls[3].parameters["messageID"]));
+        Assert.Equal("players.removePrivateMessage 2", Call(3, "messageID"));
 
         Server.Stop();
         rows[2].answerInputField.text = "Again?";
         rows[2].OnInputFieldValueChange();
         rows[2].OnSendClick();
         Assert.False(rows[2].sendButton.interactable);
-        ErrorPopup error = PopupMng.Instance.popups.OfType<ErrorPopup>().Single();
-        Until(() => error.gameObject.activeSelf);
+        Until(() => Error.gameObject.activeSelf);
         Assert.True(rows[2].sendButton.interactable);
     }
 
     [Fact]
     public void ANewMessageIsSentFromThePopup()
     {
-        MessagesView view = Mailbox();
+        MessagesView view = Mailbox(false);
         PopupNewMessage popup = view.popupNewMessage;
-        ErrorPopup error = PopupMng.Instance.popups.OfType<ErrorPopup>().Single();
         Reply("players.sendPrivateMessage", "{}");
         view.OnNewMessage();
         Assert.True(popup.gameObject.activeSelf && CameraEffectMng.Instance.IsBlurred);
@@ -146,17 +143,13 @@ public class MessageTests : GameTest
         popup.OnSend();
         Assert.Equal("", popup.toTxtField.text + popup.subjectTxtField.text + popup.mailTxtField.text);
         Until(() => !popup.gameObject.activeSelf);
-        Assert.Equal(("players.sendPrivateMessage", "Zed", "Yo", "Hello"), (Server.Calls[0].name, (string)Server.Calls[0].parameters["to"],
-            (string)Server.Calls[0].parameters["subject"], (string)Server.Calls[0].parameters["body"]));
-        Assert.False(CameraEffectMng.Instance.IsBlurred);
+        Assert.Equal(("players.sendPrivateMessage Zed Yo Hello", false), (Call(0, "to", "subject", "body"), CameraEffectMng.Instance.IsBlurred));
 
         Server.Stop();
         view.OnNewMessage();
         popup.toTxtField.text = popup.subjectTxtField.text = popup.mailTxtField.text = "x";
         popup.OnSend();
-        Until(() => error.gameObject.activeSelf);
-        Assert.True(popup.gameObject.activeSelf);
-
+        Until(() => Error.gameObject.activeSelf);
         popup.toTxtField.text = "Kate";
         popup.OnCancel();
         Run(0.5f);

@@ -38,7 +38,7 @@ public class RewardTests : GameTest
         }, false);
     }
 
-    private static PlayerMission Mission(string more = "")
+    private static PlayerMission Mission(string more)
     {
         return new PlayerMission(Json("{\"mission\":{\"name\":\"Win 3\",\"description\":\"Win three battles\",\"points\":30},"
             + "\"missionPrize\":{\"kind_of_prize\":\"clintz\",\"id_or_quantity\":200}" + more + "}"));
