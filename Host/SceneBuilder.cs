@@ -40,7 +40,7 @@ public static class SceneBuilder
                 Type fieldType = field.FieldType;
                 bool inspector = field.IsPublic || field.GetCustomAttribute<SerializeField>() != null;
                 if (!inspector || fieldType.Assembly != typeof(GameObject).Assembly || fieldType.IsAbstract
-                    || !typeof(UnityEngine.Object).IsAssignableFrom(fieldType) || (UnityEngine.Object)field.GetValue(component) != null)
+                    || !(typeof(Component).IsAssignableFrom(fieldType) || fieldType == typeof(GameObject)) || (UnityEngine.Object)field.GetValue(component) != null)
                 {
                     continue;
                 }

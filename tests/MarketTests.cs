@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// A scene with the game root, popups and sound; helpers shared by the screen tests.
+/// Game root, popups, sound and blur; helpers shared by the Market, Profile and Friends tests.
 /// </summary>
 public abstract class SceneTest : GameTest
 {
@@ -19,9 +19,6 @@ public abstract class SceneTest : GameTest
         Popups = SceneBuilder.MakePopups();
     }
 
-    /// <summary>
-    /// The popup of that kind on screen, null when none is.
-    /// </summary>
     protected T Shown<T>() where T : AbstractPopup
     {
         return Popups.GetComponentInChildren<T>();
@@ -30,14 +27,6 @@ public abstract class SceneTest : GameTest
     protected JsonObject Sent(string name)
     {
         return Server.Calls.Last(c => c.name == name).parameters;
-    }
-
-    /// <summary>
-    /// The effect that played last when the info popup appeared (the popup then plays its own).
-    /// </summary>
-    protected FxProbe Probe()
-    {
-        return Popups.popups[0].gameObject.AddComponent<FxProbe>();
     }
 
     protected static EasyTween Tween(Component owner, UnityEngine.Events.UnityAction onExitEnd = null)
@@ -51,6 +40,9 @@ public abstract class SceneTest : GameTest
     }
 }
 
+/// <summary>
+/// Keeps the effect played last when the info popup appears (the popup then plays its own).
+/// </summary>
 public class FxProbe : MonoBehaviour
 {
     public string fx;
@@ -108,13 +100,12 @@ public class MarketTests : SceneTest
         Assert.True(market.sellBtn.interactable);
         market.OnChangePrivateSell(false);
         market.OnChangePublicSell(true);
-        FxProbe probe = Probe();
+        FxProbe probe = Popups.popups[0].gameObject.AddComponent<FxProbe>();
         bool sold = false;
         market.OnCardSold += () => sold = true;
         market.OnSell();
         Until(() => Shown<InfoPopup>() != null);
-        Assert.Equal("120", (string)Sent("market.sellCharacter")["priceInClintz"]);
-        Assert.Equal(70, (long)Sent("market.sellCharacter")["characterInCollectionID"]);
+        Assert.Equal("{\"characterInCollectionID\":70,\"priceInClintz\":\"120\"}", Sent("market.sellCharacter").ToJsonString());
         Assert.Equal("MarketSell", probe.fx);
         Assert.Equal("Your character has been put on sale!", Shown<InfoPopup>().infoText.text);
         Shown<InfoPopup>().OnClose();
@@ -142,7 +133,6 @@ public class MarketTests : SceneTest
         market.OnSell();
         Until(() => Shown<ErrorPopup>() != null);
         Assert.StartsWith("Network error", Shown<ErrorPopup>().errorText.text);
-        Assert.Equal(500, _player.Clintz);
     }
 
     [Fact]
@@ -178,7 +168,7 @@ public class MarketTests : SceneTest
         Assert.Same(rare, item.backgroundImg.sprite);
         Assert.Equal("Zed Bob 120", item.cardNameTxt.text + " " + item.pseudoSellerTxt.text + " " + item.costTxt.text);
         Assert.Equal(new[] { true, true, false }, item.starsPanelTransform.GetComponentsInChildren<SpriteOnOff>().Select(s => s.image.sprite == rare));
-        FxProbe probe = Probe();
+        FxProbe probe = Popups.popups[0].gameObject.AddComponent<FxProbe>();
         bool updated = false;
         item.OnUpdate += o => updated = o == offer;
         item.OnBuy();

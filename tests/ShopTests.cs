@@ -109,14 +109,17 @@ public class ShopTests : GameTest
     {
         Make<Tapjoy.TapjoyMng>();
         IAPStore.SetUpForTest(true, false, new Product("cr1", "1 $"), new Product("cr5", "4 $"));
-        // Promotion end computed just after a new second begins, so the card reads 90061 s left.
-        Shop shop = OpenShop(null, () =>
-        {
-            System.Threading.Thread.Sleep(1020 - System.DateTime.UtcNow.Millisecond);
-            return "[{\"productID\":\"cr1\",\"creditsAmount\":100,\"promotion\":{\"dateEnd\":" + (TimeTool.UnixTimeNow() + 90061) + "}},{\"productID\":\"cr5\",\"creditsAmount\":500}]";
-        });
+        long start = 0;
+        Shop shop = OpenShop(null, () => "[{\"productID\":\"cr1\",\"creditsAmount\":100,\"promotion\":{\"dateEnd\":" + ((start = TimeTool.UnixTimeNow()) + 90063)
+            + "}},{\"productID\":\"cr5\",\"creditsAmount\":500}]");
         Until(() => UrbanShopPacks.Instance.GetTokenzPacks().Count == 3);
         shop.creditsPacksView.UpdateCreditsView();
+        System.Console.WriteLine("LOADED after " + (System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - start * 1000) + " ms");
+        // The promotion ends 90061 s after the card shows.
+        while (TimeTool.UnixTimeNow() < start + 2)
+        {
+            System.Threading.Thread.Sleep(1);
+        }
         _menu.GoCredits(true);
         CreditCard[] cards = shop.creditsPacksView.creditsPackContent.GetComponentsInChildren<CreditCard>();
         Assert.Equal("100 Credits 1 $,500 Credits 4 $", string.Join(",", cards.Select(c => c.creditsAmount1Txt.text + " " + c.priceTxt.text)));
