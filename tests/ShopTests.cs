@@ -15,7 +15,7 @@ public class ShopTests : GameTest
         return Make<T>(name, _shelf).gameObject;
     }
 
-    private Shop OpenShop(string creditsPacks = "[]", System.Func<string> promoPacks = null)
+    private Shop OpenShop(System.Func<string> creditsPacks = null)
     {
         SceneBuilder.MakePopups();
         Make<SoundManager>();
@@ -49,7 +49,7 @@ public class ShopTests : GameTest
         }, false);
         Make<SceneMng>(null, null, m => m.views = new View[] { shop });
         Frames.Step(0.02f);
-        Reply("shop.getCrPacks", "{\"creditsPacks\":" + (promoPacks != null ? promoPacks() : creditsPacks) + "}",
+        Reply("shop.getCrPacks", "{\"creditsPacks\":" + (creditsPacks != null ? creditsPacks() : "[]") + "}",
             "[{\"tokenzType\":\"gold\"},{\"tokenzType\":\"silver\"},{\"tokenzType\":\"bronze\"}]");
         shop.gameObject.SetActive(true);
         return shop;
@@ -64,7 +64,7 @@ public class ShopTests : GameTest
     public void OpeningTheShopLoadsTheCatalogsOnce()
     {
         IAPStore.SetUpForTest(true, false, new Product("cr", "1 $"));
-        Shop shop = OpenShop("[{\"productID\":\"cr\",\"promotion\":{}}]");
+        Shop shop = OpenShop(() => "[{\"productID\":\"cr\",\"promotion\":{}}]");
         Assert.False(shop.notificationIcon.gameObject.activeSelf);
         Until(() => shop.cardPacksView.contentPanel.childCount == 2);
         Assert.Equal("shop.getClintzPacks,collections.getAvailablesPacks,shop.getCrPacks", string.Join(",", Server.Calls.Select(c => c.name)));
@@ -110,13 +110,12 @@ public class ShopTests : GameTest
         Make<Tapjoy.TapjoyMng>();
         IAPStore.SetUpForTest(true, false, new Product("cr1", "1 $"), new Product("cr5", "4 $"));
         long start = 0;
-        Shop shop = OpenShop(null, () => "[{\"productID\":\"cr1\",\"creditsAmount\":100,\"promotion\":{\"dateEnd\":" + ((start = TimeTool.UnixTimeNow()) + 90063)
+        Shop shop = OpenShop(() => "[{\"productID\":\"cr1\",\"creditsAmount\":100,\"promotion\":{\"dateEnd\":" + ((start = TimeTool.UnixTimeNow()) + 90064)
             + "}},{\"productID\":\"cr5\",\"creditsAmount\":500}]");
         Until(() => UrbanShopPacks.Instance.GetTokenzPacks().Count == 3);
         shop.creditsPacksView.UpdateCreditsView();
-        System.Console.WriteLine("LOADED after " + (System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - start * 1000) + " ms");
         // The promotion ends 90061 s after the card shows.
-        while (TimeTool.UnixTimeNow() < start + 2)
+        while (TimeTool.UnixTimeNow() < start + 3)
         {
             System.Threading.Thread.Sleep(1);
         }
