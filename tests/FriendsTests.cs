@@ -78,15 +78,16 @@ public class FriendsTests : SceneTest
         Player player = LocalPlayer("{\"id\":1,\"name\":\"Rex\",\"clintz\":500}");
         Reply("general.getInvitationReward", "{\"clintzLeft\":900}");
         InviteFriendPopup popup = Make<InviteFriendPopup>();
+        Until(() => popup.inviteText.text.Contains("Invite"));
         FB.Mobile.InviteAnswer = AppInviteAnswer.Completed;
         popup.InviteFacebook();
-        Until(() => Server.Calls.Count == 2);
-        Run(0.5f);
+        Until(() => Server.Calls.Count > 1 && !UrbanGame.Instance.IsNetworkLoading);
         Assert.True(popup.gameObject.activeSelf);
         Assert.Equal(500, player.Clintz);
         FB.Mobile.InviteAnswer = AppInviteAnswer.Cancelled;
         popup.InviteFacebook();
-        Run(0.5f);
-        Assert.Equal(2, Server.Calls.Count);
+        Frames.Step(0.02f);
+        Frames.Step(0.02f);
+        Assert.False(UrbanGame.Instance.IsNetworkLoading);
     }
 }

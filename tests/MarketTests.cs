@@ -158,10 +158,7 @@ public class MarketTests : SceneTest
         MarketItem item = Make<MarketItem>(setup: m =>
         {
             m.backgroundsSprite = new[] { Sprite.Create(null, default, default), rare };
-            m.starPrefab = new GameObject("Star");
-            SpriteOnOff star = m.starPrefab.AddComponent<SpriteOnOff>();
-            star.image = m.starPrefab.AddComponent<UnityEngine.UI.Image>();
-            star.onSprite = rare;
+            m.starPrefab = Make<SpriteOnOff>(setup: s => s.onSprite = rare).gameObject;
         });
         CharacterInMarket offer = new CharacterInMarket(Json("{\"id\":9,\"name\":\"Zed\",\"priceInClintz\":120,\"level\":2,\"levelMax\":3,\"owner\":{\"id\":2,\"name\":\"Bob\"}}"));
         item.SetMarketItem(offer, new InCollectionCard(Json("{\"rarity\":\"rare\"}")));
@@ -180,7 +177,7 @@ public class MarketTests : SceneTest
         Assert.Equal(380, _player.Clintz);
         Assert.Equal("MarketBuy", probe.fx);
         Shown<InfoPopup>().OnClose();
-        Until(() => Server.Calls.Any(c => c.name == "collections.getDecks"));
+        Until(() => { lock (Server.Calls) return Server.Calls.Any(c => c.name == "collections.getDecks"); });
     }
 
     [Fact]
