@@ -14,7 +14,6 @@ public class APIRequest
     /// A muted request shows no loading state.
     /// </summary>
     private bool _muted;
-    private bool _second;
 
     public APIRequest(Action onSuccess = null, Action onFail = null)
     {
@@ -30,7 +29,6 @@ public class APIRequest
     public void SetMuted(bool muted, bool second = false)
     {
         _muted = muted;
-        _second = second;
     }
 
     public bool IsMuted()

@@ -1,17 +1,11 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Records the progress of achievements, by id or by type (100 = unlocked).
+/// Achievements unlocked by game actions; an unlock is only logged on the client.
 /// </summary>
 public class AchievementsMng : MonoBehaviour
 {
     private static AchievementsMng _instance;
-
-    /// <summary>
-    /// Percent reached, keyed by the int id or the BaseAchievement.TypeAchievement given.
-    /// </summary>
-    public Dictionary<object, double> progress = new Dictionary<object, double>();
 
     public static AchievementsMng Instance
     {
@@ -23,13 +17,11 @@ public class AchievementsMng : MonoBehaviour
         _instance = this;
     }
 
-    public void UnlockAchievement(int id, double percent)
+    /// <summary>
+    /// The achievement is an int id or a BaseAchievement.TypeAchievement; 100 percent = unlocked.
+    /// </summary>
+    public void UnlockAchievement(object achievement, double percent)
     {
-        progress[id] = percent;
-    }
-
-    public void UnlockAchievement(BaseAchievement.TypeAchievement type, double percent)
-    {
-        progress[type] = percent;
+        Debug.Log("UnlockAchievement " + achievement + " " + percent);
     }
 }

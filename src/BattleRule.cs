@@ -1,12 +1,10 @@
 /// <summary>
-/// A game mode's rule (keys id, name, summary, picto); one shared instance per id in UrbanRooms.
+/// A game mode's rule (keys id, name); one shared instance per id in UrbanRooms.
 /// </summary>
 public class BattleRule : URModel
 {
     private long id;
     private string name = string.Empty;
-    private string summary = string.Empty;
-    private string picto = string.Empty;
 
     public BattleRule(Properties properties)
     {

@@ -1,16 +1,15 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
 /// Blurs the screen behind popups. A plain blur is switched on and off by any caller; a blur asked
-/// with an id lasts until that id removes it, whatever plain calls happen meanwhile.
+/// by a requester lasts until a requester removes it, whatever plain calls happen meanwhile.
 /// </summary>
 public class CameraEffectMng : MonoBehaviour
 {
     private static CameraEffectMng _instance;
 
     private bool _blur;
-    private HashSet<string> _requesters = new HashSet<string>();
+    private bool _requested;
 
     public static CameraEffectMng Instance
     {
@@ -19,7 +18,7 @@ public class CameraEffectMng : MonoBehaviour
 
     public bool IsBlurred
     {
-        get { return _blur || _requesters.Count > 0; }
+        get { return _blur || _requested; }
     }
 
     private void Awake()
@@ -27,19 +26,18 @@ public class CameraEffectMng : MonoBehaviour
         _instance = this;
     }
 
+    /// <summary>
+    /// Only one requester (the invite popup) blurs by id, so the id is not kept.
+    /// </summary>
     public void Blur(bool enable = true, bool byRequester = false, string id = "")
     {
-        if (!byRequester)
+        if (byRequester)
         {
-            _blur = enable;
-        }
-        else if (enable)
-        {
-            _requesters.Add(id);
+            _requested = enable;
         }
         else
         {
-            _requesters.Remove(id);
+            _blur = enable;
         }
     }
 }

@@ -1,20 +1,14 @@
 /// <summary>
-/// A pack of Clintz for sale (keys name, nbClintz, price).
+/// A pack of Clintz for sale (keys nbClintz, price).
 /// </summary>
 public class ClintzPack : URModel
 {
-    private string name = string.Empty;
     private int nbClintz;
     private int price;
 
     public ClintzPack(Properties properties)
     {
         SetProperties(properties);
-    }
-
-    public string GetName()
-    {
-        return name;
     }
 
     public int GetNbClintz()

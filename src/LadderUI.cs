@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 
@@ -11,8 +10,6 @@ public class LadderUI : MonoBehaviour
     public Transform ranksContent;
     public TextMeshProUGUI empty;
 
-    private List<TextMeshProUGUI> _ranks = new List<TextMeshProUGUI>();
-
     /// <summary>
     /// Replaces the lines with those of this ladder; null or an empty ladder shows the empty
     /// message.
@@ -21,20 +18,17 @@ public class LadderUI : MonoBehaviour
     {
         DestroyRanks();
 
-        if (ladder != null)
+        int count = ladder != null ? ladder.ranking.Count : 0;
+        for (int i = 0; i < count; i++)
         {
-            foreach (object line in ladder.ranking)
-            {
-                Properties lineProperties = new Properties(line);
-                TextMeshProUGUI rank = Instantiate(rankLinePrefab);
-                rank.transform.SetParent(ranksContent, false);
-                rank.gameObject.SetActive(true);
-                rank.SetText((_ranks.Count + 1) + ". " + lineProperties.Get<string>("name") + " " + lineProperties.Get<string>("score"));
-                _ranks.Add(rank);
-            }
+            Properties lineProperties = new Properties(ladder.ranking[i]);
+            TextMeshProUGUI rank = Instantiate(rankLinePrefab);
+            rank.transform.SetParent(ranksContent, false);
+            rank.gameObject.SetActive(true);
+            rank.SetText((i + 1) + ". " + lineProperties.Get<string>("name") + " " + lineProperties.Get<string>("score"));
         }
 
-        empty.gameObject.SetActive(_ranks.Count == 0);
+        empty.gameObject.SetActive(count == 0);
         empty.SetText(Loc.I._("No item to display"));
     }
 
@@ -43,10 +37,9 @@ public class LadderUI : MonoBehaviour
     /// </summary>
     public void DestroyRanks()
     {
-        foreach (TextMeshProUGUI rank in _ranks)
+        foreach (Transform rank in ranksContent)
         {
             Destroy(rank.gameObject);
         }
-        _ranks.Clear();
     }
 }

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 
@@ -13,18 +12,15 @@ public class LevelUpPopup : MonoBehaviour
     public TextMeshProUGUI rewardPrefab;
     public Transform rewardsContent;
 
-    private List<TextMeshProUGUI> _rewards = new List<TextMeshProUGUI>();
-
     public void SetPopup(long previousLevel, long newLevel, Items rewards)
     {
         previousLevelTxt.text = previousLevel.ToString();
         newLevelTxt.text = newLevel.ToString();
 
-        foreach (TextMeshProUGUI reward in _rewards)
+        foreach (Transform reward in rewardsContent)
         {
             Destroy(reward.gameObject);
         }
-        _rewards.Clear();
 
         foreach (Properties rewardProperties in rewards.allProperties)
         {
@@ -32,7 +28,6 @@ public class LevelUpPopup : MonoBehaviour
             reward.transform.SetParent(rewardsContent, false);
             reward.gameObject.SetActive(true);
             reward.text = "+" + rewardProperties.Get<int>("value") + " " + rewardProperties.Get<string>("type");
-            _rewards.Add(reward);
         }
     }
 

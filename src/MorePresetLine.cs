@@ -12,12 +12,10 @@ public class MorePresetLine : MonoBehaviour
     public Transform cardsContent;
     public Button copyButton;
 
-    private bool _canCopy;
     private int _presetID;
 
     public void UpdateMoreList(List<InCollectionCard> cards, bool canCopy, List<long> missingCharacters, int presetID)
     {
-        _canCopy = canCopy;
         _presetID = presetID;
         copyButton.interactable = canCopy;
 
@@ -39,7 +37,7 @@ public class MorePresetLine : MonoBehaviour
     /// </summary>
     public void OnCopy()
     {
-        if (_canCopy)
+        if (copyButton.interactable)
         {
             new PresetCopy(null).CopyOk(Loc.I._("Copied deck {0}", _presetID), _presetID);
         }

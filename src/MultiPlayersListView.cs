@@ -14,18 +14,15 @@ public class MultiPlayersListView : MonoBehaviour
     public Button fightButton;
     public TextMeshProUGUI playersTxt;
 
-    private List<DeckLine> _deckLines = new List<DeckLine>();
-
     /// <summary>
     /// Rebuilds one row per deck of the local player's room.
     /// </summary>
     public void DisplayDecks()
     {
-        foreach (DeckLine line in _deckLines)
+        foreach (Transform line in decksContent)
         {
             Destroy(line.gameObject);
         }
-        _deckLines.Clear();
 
         foreach (Deck deck in UrbanPlayers.Instance.Player.GetRoom().Decks)
         {
@@ -33,7 +30,6 @@ public class MultiPlayersListView : MonoBehaviour
             line.transform.SetParent(decksContent, false);
             line.gameObject.SetActive(true);
             line.UpdateLine(deck, this);
-            _deckLines.Add(line);
         }
     }
 

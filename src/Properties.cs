@@ -16,8 +16,7 @@ public class Properties
 
     public Properties(object value)
     {
-        Properties other = value as Properties;
-        properties = other != null ? other.properties : value as Dictionary<string, object>;
+        properties = value as Dictionary<string, object>;
     }
 
     /// <summary>

@@ -72,11 +72,11 @@ public class RewardMng : MonoBehaviour
     {
         if (kind == "clintz")
         {
-            NewItem(clintzItemPrefab.gameObject).GetComponent<RewardClintzItem>().SetupReward(amount);
+            NewItem(clintzItemPrefab).SetupReward(amount);
         }
         else if (kind == "credits")
         {
-            NewItem(creditsItemPrefab.gameObject).GetComponent<RewardCreditsItem>().SetupReward(amount);
+            NewItem(creditsItemPrefab).SetupReward(amount);
         }
         else
         {
@@ -84,11 +84,11 @@ public class RewardMng : MonoBehaviour
         }
     }
 
-    private GameObject NewItem(GameObject prefab)
+    private T NewItem<T>(T prefab) where T : Component
     {
-        GameObject item = Instantiate(prefab);
+        T item = Instantiate(prefab);
         item.transform.SetParent(rewardsContainer, false);
-        item.SetActive(true);
+        item.gameObject.SetActive(true);
         return item;
     }
 }

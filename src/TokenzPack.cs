@@ -1,10 +1,8 @@
 /// <summary>
-/// A pack of Tokenz for sale (keys name, tokenzType "bronze"/"silver"/"gold", nbTokenz,
-/// price).
+/// A pack of Tokenz for sale (keys tokenzType "bronze"/"silver"/"gold", nbTokenz, price).
 /// </summary>
 public class TokenzPack : URModel
 {
-    private string name = string.Empty;
     private string tokenzType = string.Empty;
     private int nbTokenz;
     private int price;
@@ -17,11 +15,6 @@ public class TokenzPack : URModel
     public string TokenzType
     {
         get { return tokenzType; }
-    }
-
-    public string GetName()
-    {
-        return name;
     }
 
     public int GetNbTokenz()

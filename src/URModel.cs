@@ -10,10 +10,6 @@ public class URModel
 {
     public event Action OnUpdateModel;
 
-    public URModel()
-    {
-    }
-
     /// <summary>
     /// Hands every key to SetSpecificProperty and raises OnUpdateModel once when one of them
     /// reported a change. A null bag does nothing.
@@ -25,8 +21,7 @@ public class URModel
             return;
         }
         bool changed = false;
-        // A copy, so a handler that touches the bag does not break the loop.
-        foreach (KeyValuePair<string, object> property in new List<KeyValuePair<string, object>>(properties.properties))
+        foreach (KeyValuePair<string, object> property in properties.properties)
         {
             if (SetSpecificProperty(property.Key, property.Value))
             {

@@ -68,7 +68,7 @@ public class UrbanGame : MonoBehaviour
     {
         if (state == GameState.LOADING_HUB_GAME_DATA)
         {
-            APIRequest request = new APIRequest(null, null);
+            APIRequest request = new APIRequest();
             request.AddApiCall(new APICall("general.getPlayer", null, ReceivedPlayerData, () => ShowNetworkError(() => GoToState(state))));
             UrbanAPIClient.Instance.DoAPIRequestWithDelay(request);
         }

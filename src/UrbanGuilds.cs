@@ -27,7 +27,7 @@ public class UrbanGuilds
     /// </summary>
     public Guild AddGuildByProperties(Properties properties)
     {
-        if (properties == null || properties.properties == null)
+        if (properties.properties == null)
         {
             return null;
         }

@@ -7,7 +7,6 @@ using UnityEngine.UI;
 /// </summary>
 public class UrbanImage
 {
-    private string _url;
     private Sprite _sprite;
 
     /// <summary>
@@ -15,19 +14,15 @@ public class UrbanImage
     /// </summary>
     public UrbanImage(string url, bool keepInCache, bool saveOnDisk)
     {
-        _url = url;
+        _sprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
+        _sprite.name = url;
     }
 
     /// <summary>
-    /// Puts the picture's sprite, built once, on the image.
+    /// Puts the picture's sprite on the image.
     /// </summary>
     public void FillImage(Image image)
     {
-        if (_sprite == null)
-        {
-            _sprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
-            _sprite.name = _url;
-        }
         image.sprite = _sprite;
     }
 }

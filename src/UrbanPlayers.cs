@@ -37,7 +37,7 @@ public class UrbanPlayers
     /// </summary>
     public Player AddPlayerByProperties(Properties properties)
     {
-        if (properties == null || !properties.Exist("id"))
+        if (!properties.Exist("id"))
         {
             return new Player(properties);
         }

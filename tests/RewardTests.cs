@@ -138,7 +138,7 @@ public class RewardTests : GameTest
     }
 
     [Fact]
-    public void MissionsSortDoneThenNewThenThisBattleThenLowerPercentage()
+    public void MissionsSortDoneThenNewThenThisBattleThenByPercentage()
     {
         Make<UrbanGame>().SetBattleID(12);
         PlayerMission low = Mission(",\"percentage\":10"), high = Mission(",\"percentage\":90"), battle = Mission(",\"percentage\":50,\"lastUpdateBattleID\":12");

@@ -101,11 +101,11 @@ public class EasyTween : MonoBehaviour
         ScalePropetiesAnim scale = animationParts.ScalePropetiesAnim;
         if (position.Active)
         {
-            target.localPosition = Vector3.Lerp(_fromPos, _opened ? position.EndPos : position.StartPos, k);
+            target.localPosition = _fromPos + ((_opened ? position.EndPos : position.StartPos) - _fromPos) * k;
         }
         if (scale.Active)
         {
-            target.localScale = Vector3.Lerp(_fromScale, _opened ? scale.EndScale : scale.StartScale, k);
+            target.localScale = _fromScale + ((_opened ? scale.EndScale : scale.StartScale) - _fromScale) * k;
         }
         if (k >= 1)
         {

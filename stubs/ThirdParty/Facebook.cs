@@ -11,7 +11,6 @@ namespace Facebook.Unity
     {
         string Error { get; }
         bool Cancelled { get; }
-        string RawResult { get; }
     }
 
     public interface IAppInviteResult : IResult
@@ -28,15 +27,13 @@ namespace Facebook.Unity
     public enum AppInviteAnswer
     {
         Cancelled,
-        Completed,
-        Error
+        Completed
     }
 
     internal sealed class Result : IAppInviteResult, ILoginResult
     {
         public string Error { get; set; }
         public bool Cancelled { get; set; }
-        public string RawResult { get; set; }
     }
 
     public sealed class FB
@@ -49,8 +46,6 @@ namespace Facebook.Unity
         public sealed class AppEvent
         {
             public string Name;
-            public float? ValueToSum;
-            public Dictionary<string, object> Parameters;
         }
 
         /// <summary>
@@ -63,17 +58,17 @@ namespace Facebook.Unity
             Frames.AfterReset += () => LoggedEvents.Clear();
         }
 
-        public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null)
+        public static void LogAppEvent(string logEvent, float? valueToSum)
         {
-            LoggedEvents.Add(new AppEvent { Name = logEvent, ValueToSum = valueToSum, Parameters = parameters });
+            LoggedEvents.Add(new AppEvent { Name = logEvent });
         }
 
         /// <summary>
         /// Answers on the next frame with the error NotAvailable.
         /// </summary>
-        public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
+        public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
-            Answer(callback, new Result { Error = NotAvailable, RawResult = "{\"error\":\"" + NotAvailable + "\"}" });
+            Answer(callback, new Result { Error = NotAvailable });
         }
 
         private static void Answer<T>(FacebookDelegate<T> callback, T result) where T : IResult
@@ -100,15 +95,9 @@ namespace Facebook.Unity
             /// <summary>
             /// Answers on the next frame as InviteAnswer says.
             /// </summary>
-            public static void AppInvite(Uri appLinkUrl, Uri previewImageUrl = null, FacebookDelegate<IAppInviteResult> callback = null)
+            public static void AppInvite(Uri appLinkUrl, Uri previewImageUrl, FacebookDelegate<IAppInviteResult> callback)
             {
-                AppInviteAnswer answer = InviteAnswer;
-                Answer(callback, (IAppInviteResult)new Result
-                {
-                    Cancelled = answer == AppInviteAnswer.Cancelled,
-                    Error = answer == AppInviteAnswer.Error ? NotAvailable : null,
-                    RawResult = answer == AppInviteAnswer.Completed ? "{\"didComplete\":true}" : "{\"cancelled\":true}"
-                });
+                Answer(callback, (IAppInviteResult)new Result { Cancelled = InviteAnswer == AppInviteAnswer.Cancelled });
             }
         }
     }

@@ -8,7 +8,6 @@ using UnityEngine;
 /// </summary>
 public enum LeanTweenType
 {
-    linear,
     easeOutCubic,
     easeOutBack
 }
@@ -23,7 +22,6 @@ public class LTDescr
     internal Vector3 from;
     internal Vector3 to;
     internal float time;
-    internal float delay;
     internal float passed;
     internal bool started;
     internal int frame;
@@ -44,12 +42,6 @@ public class LTDescr
     public LTDescr setDestroyOnComplete(bool doesDestroy)
     {
         destroyOnComplete = doesDestroy;
-        return this;
-    }
-
-    public LTDescr setDelay(float delay)
-    {
-        this.delay = delay;
         return this;
     }
 
@@ -92,7 +84,7 @@ public class LeanTween : MonoBehaviour
     /// <summary>
     /// Drops every tween of the object; their onComplete runs only when callOnComplete.
     /// </summary>
-    public static void cancel(GameObject gameObject, bool callOnComplete = false)
+    public static void cancel(GameObject gameObject, bool callOnComplete)
     {
         if (_driver == null)
         {
@@ -132,16 +124,12 @@ public class LeanTween : MonoBehaviour
                 continue;
             }
             tween.passed += Time.deltaTime;
-            if (tween.passed < tween.delay)
-            {
-                continue;
-            }
             if (!tween.started)
             {
                 tween.started = true;
                 tween.from = tween.Value;
             }
-            float k = tween.time > 0 ? Mathf.Clamp01((tween.passed - tween.delay + 1e-5f) / tween.time) : 1;
+            float k = tween.time > 0 ? Mathf.Clamp01((tween.passed + 1e-5f) / tween.time) : 1;
             tween.Value = tween.from + (tween.to - tween.from) * k;
             if (k >= 1)
             {

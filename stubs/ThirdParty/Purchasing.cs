@@ -8,7 +8,6 @@ namespace UnityEngine.Purchasing
     public class ProductMetadata
     {
         public string localizedPriceString;
-        public string localizedTitle;
     }
 
     public class Product
@@ -16,11 +15,10 @@ namespace UnityEngine.Purchasing
         public string id;
         public ProductMetadata metadata = new ProductMetadata();
 
-        public Product(string id, string localizedPriceString, string localizedTitle = "")
+        public Product(string id, string localizedPriceString)
         {
             this.id = id;
             metadata.localizedPriceString = localizedPriceString;
-            metadata.localizedTitle = localizedTitle;
         }
     }
 
@@ -54,11 +52,6 @@ namespace UnityEngine.Purchasing
         public static bool IsAvailable
         {
             get { return _available; }
-        }
-
-        public static List<Product> Products
-        {
-            get { return new List<Product>(_products); }
         }
 
         /// <summary>

@@ -40,10 +40,5 @@ namespace Tapjoy
                 }
             });
         }
-
-        public bool IsContentAvailable()
-        {
-            return false;
-        }
     }
 }

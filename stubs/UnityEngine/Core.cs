@@ -57,19 +57,9 @@ namespace UnityEngine
             return RuntimeHelpers.GetHashCode(this);
         }
 
-        public override string ToString()
-        {
-            return name + " (" + GetType().Name + ")";
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
-            return Instantiate(original, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Engine.Clone(original, parent);
+            return (T)Engine.Clone(original);
         }
 
         /// <summary>
@@ -101,16 +91,12 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             this.name = name;
             _transform = new Transform { go = this };
-            this.components.Add(_transform);
+            components.Add(_transform);
             Engine.objects.Add(this);
-            foreach (Type type in components)
-            {
-                AddComponent(type);
-            }
         }
 
         public Transform transform
@@ -266,14 +252,14 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// This object, then its parents; only active objects unless includeInactive.
+        /// This object, then its parents; only active objects.
         /// </summary>
-        public T GetComponentInParent<T>(bool includeInactive = false)
+        public T GetComponentInParent<T>()
         {
             for (Transform t = _transform; (object)t != null; t = t._parent)
             {
                 T found = t.go.GetComponent<T>();
-                if (found != null && (includeInactive || t.go.activeInHierarchy))
+                if (found != null && t.go.activeInHierarchy)
                 {
                     return found;
                 }
@@ -301,11 +287,6 @@ namespace UnityEngine
             return go.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return go.GetComponent(type);
-        }
-
         public T[] GetComponents<T>()
         {
             return go.GetComponents<T>();
@@ -321,9 +302,9 @@ namespace UnityEngine
             return go.GetComponentsInChildren<T>(includeInactive);
         }
 
-        public T GetComponentInParent<T>(bool includeInactive = false)
+        public T GetComponentInParent<T>()
         {
-            return go.GetComponentInParent<T>(includeInactive);
+            return go.GetComponentInParent<T>();
         }
 
         /// <summary>
@@ -356,11 +337,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public bool isActiveAndEnabled
-        {
-            get { return live; }
-        }
     }
 
     public class MonoBehaviour : Behaviour
@@ -381,11 +357,6 @@ namespace UnityEngine
             }
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Engine.coroutines.ForEach(c => { if (ReferenceEquals(c.owner, this) && ReferenceEquals(c.root, routine)) c.done = true; });
-        }
-
         public void StopAllCoroutines()
         {
             Engine.StopCoroutines(this);
@@ -397,16 +368,6 @@ namespace UnityEngine
         public void Invoke(string methodName, float time)
         {
             Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, at = Engine.now + time, frame = Time.frameCount });
-        }
-
-        public void CancelInvoke()
-        {
-            Engine.invokes.RemoveAll(i => ReferenceEquals(i.owner, this));
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Engine.invokes.RemoveAll(i => ReferenceEquals(i.owner, this) && i.method == methodName);
         }
     }
 
@@ -435,18 +396,12 @@ namespace UnityEngine
         public Transform parent
         {
             get { return _parent; }
-            set { SetParent(value, true); }
         }
 
         public Vector3 position
         {
             get { return (object)_parent == null ? localPosition : _parent.TransformPoint(localPosition); }
             set { localPosition = (object)_parent == null ? value : _parent.InverseTransformPoint(value); }
-        }
-
-        public Vector3 lossyScale
-        {
-            get { return (object)_parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale); }
         }
 
         public Vector3 TransformPoint(Vector3 position)
@@ -466,13 +421,8 @@ namespace UnityEngine
             return new Vector3(b.x == 0 ? a.x : a.x / b.x, b.y == 0 ? a.y : a.y / b.y, b.z == 0 ? a.z : a.z / b.z);
         }
 
-        public void SetParent(Transform parent)
-        {
-            SetParent(parent, true);
-        }
-
         /// <summary>
-        /// Appends this as the last child; worldPositionStays keeps the world position and scale.
+        /// Appends this as the last child, keeping its local position and scale.
         /// </summary>
         public void SetParent(Transform parent, bool worldPositionStays)
         {
@@ -487,8 +437,6 @@ namespace UnityEngine
                     return;
                 }
             }
-            Vector3 worldPosition = position;
-            Vector3 worldScale = lossyScale;
             bool was = go.activeInHierarchy;
             if ((object)_parent != null)
             {
@@ -498,11 +446,6 @@ namespace UnityEngine
             if ((object)parent != null)
             {
                 parent.children.Add(this);
-            }
-            if (worldPositionStays)
-            {
-                position = worldPosition;
-                localScale = (object)parent == null ? worldScale : Divide(worldScale, parent.lossyScale);
             }
             if (was != go.activeInHierarchy)
             {
@@ -546,19 +489,6 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Finds a direct child by name, or a path of names separated by '/'.
-        /// </summary>
-        public Transform Find(string name)
-        {
-            Transform t = this;
-            foreach (string part in name.Split('/'))
-            {
-                t = (object)t == null ? null : t.children.Find(c => c.name == part);
-            }
-            return t;
-        }
-
-        /// <summary>
         /// Enumerates the direct children as they were when the loop began.
         /// </summary>
         public IEnumerator GetEnumerator()
@@ -579,11 +509,6 @@ namespace UnityEngine
             get { return localPosition; }
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
-
-        public Rect rect
-        {
-            get { return new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y); }
-        }
     }
 
     public abstract class PropertyAttribute : Attribute
@@ -593,33 +518,24 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class HeaderAttribute : PropertyAttribute
     {
-        public readonly string header;
-
         public HeaderAttribute(string header)
         {
-            this.header = header;
         }
     }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class SpaceAttribute : PropertyAttribute
     {
-        public readonly float height;
-
-        public SpaceAttribute(float height = 8)
+        public SpaceAttribute(float height)
         {
-            this.height = height;
         }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
     public class TooltipAttribute : PropertyAttribute
     {
-        public readonly string tooltip;
-
         public TooltipAttribute(string tooltip)
         {
-            this.tooltip = tooltip;
         }
     }
 
@@ -773,7 +689,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            Coroutine coroutine = new Coroutine { owner = owner, root = routine };
+            Coroutine coroutine = new Coroutine { owner = owner };
             coroutine.stack.Push(routine);
             coroutines.Add(coroutine);
             coroutine.Advance();
@@ -886,7 +802,7 @@ namespace UnityEngine
             coroutines.RemoveAll(c => c.done);
         }
 
-        internal static Object Clone(Object original, Transform parent)
+        internal static Object Clone(Object original)
         {
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             GameObject source = original is Component c ? c.go : original as GameObject;
@@ -910,10 +826,6 @@ namespace UnityEngine
             foreach (object copy in new List<object>(map.Values))
             {
                 (copy as Component)?.OnCloned();
-            }
-            if (parent != null)
-            {
-                root._transform.SetParent(parent, false);
             }
             root.SetActive(source._active);
             return (Object)map[original];

@@ -22,7 +22,6 @@ namespace UnityEngine
         {
             Time.frameCount++;
             Time.deltaTime = deltaTime;
-            Time.unscaledDeltaTime = deltaTime;
             Engine.now += deltaTime;
             Behaviour[] scripts = Engine.behaviours.ToArray();
             foreach (Behaviour b in scripts)
@@ -85,7 +84,6 @@ namespace UnityEngine
             Engine.now = 0;
             Time.frameCount = 0;
             Time.deltaTime = 0;
-            Time.unscaledDeltaTime = 0;
             if (AfterReset != null)
             {
                 AfterReset();
@@ -101,7 +99,6 @@ namespace UnityEngine
         }
 
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static int frameCount { get; internal set; }
     }
 
@@ -119,20 +116,8 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>
-    /// Nothing loads in the background here: every operation is already done.
-    /// </summary>
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone
-        {
-            get { return true; }
-        }
-
-        public float progress
-        {
-            get { return 1; }
-        }
     }
 
     /// <summary>
@@ -141,7 +126,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
         private double _resumeAt;

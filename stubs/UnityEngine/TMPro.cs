@@ -1,5 +1,4 @@
 // Stands in for the TextMesh Pro package: text labels and input fields (nothing is drawn).
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace TMPro
@@ -44,15 +43,9 @@ namespace TMPro
     {
     }
 
-    /// <summary>
-    /// Writing text raises onValueChanged when it changes; onEndEdit comes from the player only.
-    /// </summary>
     public class TMP_InputField : Selectable
     {
         private string _text = string.Empty;
-
-        public UnityEvent<string> onValueChanged { get; set; } = new UnityEvent<string>();
-        public UnityEvent<string> onEndEdit { get; set; } = new UnityEvent<string>();
 
         /// <summary>
         /// Set by ActivateInputField; there is no keyboard here.
@@ -62,15 +55,7 @@ namespace TMPro
         public string text
         {
             get { return _text; }
-            set
-            {
-                string text = value ?? string.Empty;
-                if (_text != text)
-                {
-                    _text = text;
-                    onValueChanged.Invoke(text);
-                }
-            }
+            set { _text = value ?? string.Empty; }
         }
 
         public void ActivateInputField()

@@ -20,8 +20,6 @@ namespace UnityEngine.Events
         private List<UnityAction> _calls = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { _calls.Add(call); }
-        public void RemoveListener(UnityAction call) { _calls.Remove(call); }
-        public void RemoveAllListeners() { _calls.Clear(); }
 
         public void Invoke()
         {
@@ -38,8 +36,6 @@ namespace UnityEngine.Events
         private List<UnityAction<T0>> _calls = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) { _calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { _calls.Remove(call); }
-        public void RemoveAllListeners() { _calls.Clear(); }
 
         public void Invoke(T0 arg0)
         {
@@ -65,11 +61,6 @@ namespace UnityEngine.EventSystems
     public interface IPointerUpHandler : IEventSystemHandler
     {
         void OnPointerUp(PointerEventData eventData);
-    }
-
-    public interface IPointerClickHandler : IEventSystemHandler
-    {
-        void OnPointerClick(PointerEventData eventData);
     }
 
     public interface ISelectHandler : IEventSystemHandler
@@ -107,12 +98,6 @@ namespace UnityEngine.EventSystems
 
     public class EventSystem : UIBehaviour
     {
-        public static EventSystem current { get; set; }
-
-        private void OnEnable()
-        {
-            current = this;
-        }
     }
 }
 
@@ -167,14 +152,13 @@ namespace UnityEngine.UI
         {
             foreach (ISelectHandler handler in GetComponents<ISelectHandler>())
             {
-                handler.OnSelect(new BaseEventData(EventSystem.current));
+                handler.OnSelect(new BaseEventData(null));
             }
         }
     }
 
     public class Button : Selectable
     {
-        public UnityEvent onClick { get; set; } = new UnityEvent();
     }
 
     /// <summary>
@@ -275,11 +259,6 @@ namespace UnityEngine.UI
             return _toggles.Exists(t => t != null && t.isOn);
         }
 
-        public IEnumerable<Toggle> ActiveToggles()
-        {
-            return _toggles.FindAll(t => t != null && t.isOn);
-        }
-
         public void NotifyToggleOn(Toggle toggle)
         {
             foreach (Toggle other in _toggles.ToArray())
@@ -307,7 +286,7 @@ namespace UnityEngine.UI
     }
 
     /// <summary>
-    /// Writing text raises onValueChanged when it changes; onEndEdit comes from the player only.
+    /// Writing text raises onValueChanged when it changes.
     /// </summary>
     public class InputField : Selectable
     {
@@ -315,7 +294,6 @@ namespace UnityEngine.UI
 
         public Graphic placeholder { get; set; }
         public UnityEvent<string> onValueChanged { get; set; } = new UnityEvent<string>();
-        public UnityEvent<string> onEndEdit { get; set; } = new UnityEvent<string>();
 
         public string text
         {
@@ -355,10 +333,6 @@ namespace UnityEngine.UI
     }
 
     public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
-    {
-    }
-
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
     {
     }
 }
