@@ -53,11 +53,7 @@ public static class SceneBuilder
 
     private static Component Part(GameObject child, Type type)
     {
-        if (typeof(Transform).IsAssignableFrom(type))
-        {
-            return type == typeof(Transform) ? child.transform : child.AddComponent(type);
-        }
-        return child.AddComponent(type);
+        return type == typeof(Transform) ? child.transform : child.AddComponent(type);
     }
 
     /// <summary>

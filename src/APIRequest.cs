@@ -26,6 +26,9 @@ public class APIRequest
         _calls.Add(call);
     }
 
+    /// <summary>
+    /// A muted request shows no loading state; the second flag has no meaning of its own here.
+    /// </summary>
     public void SetMuted(bool muted, bool second = false)
     {
         _muted = muted;

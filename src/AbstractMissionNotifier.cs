@@ -14,11 +14,6 @@ public abstract class AbstractMissionNotifier : MonoBehaviour
 
     protected PlayerMission _mission;
 
-    private void Awake()
-    {
-        tween.onExitEnd.AddListener(OnEndClose);
-    }
-
     public void SetMission(PlayerMission mission)
     {
         _mission = mission;

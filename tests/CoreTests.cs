@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.Net;
-using System.Net.Sockets;
 using Selravex.Vendetta;
 using Xunit;
 
@@ -77,10 +75,7 @@ public class CoreTests : GameTest
     [Fact]
     public void WithNoServerEveryFailureCallbackRuns()
     {
-        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        GameConfig.API_URL = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/api/";
-        listener.Stop();
+        Server.Stop();
         List<string> log = new List<string>();
         APIRequest request = new APIRequest(() => log.Add("request"), () => log.Add("request failed"));
         request.AddApiCall(new APICall("a.b", null, (c, i) => log.Add("a"), () => log.Add("a failed")));

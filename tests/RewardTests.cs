@@ -46,7 +46,7 @@ public class RewardTests : GameTest
 
     private static T Notifier<T>() where T : AbstractMissionNotifier
     {
-        return Make<T>(null, null, n => n.tween = n.gameObject.AddComponent<EasyTween>(), false);
+        return Make<T>(null, null, n => (n.tween = n.gameObject.AddComponent<EasyTween>()).onExitEnd.AddListener(n.OnEndClose), false);
     }
 
     [Fact]

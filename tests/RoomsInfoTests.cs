@@ -49,23 +49,16 @@ public class RoomsInfoTests : GameTest
         return info;
     }
 
-    /// <summary>
-    /// Make, with the sprite fields set first (the scene builder fills only components).
-    /// </summary>
     private static T Wired<T>(string name, Transform parent, Action<T> setup) where T : Component
     {
-        GameObject go = new GameObject(name);
-        go.SetActive(false);
-        go.transform.SetParent(parent, false);
-        T c = go.AddComponent<T>();
-        foreach (var f in typeof(T).GetFields().Where(f => f.FieldType == typeof(Sprite)))
+        return Make<T>(name, parent, c =>
         {
-            f.SetValue(c, new Sprite { name = f.Name });
-        }
-        SceneBuilder.Fill(c);
-        setup(c);
-        go.SetActive(true);
-        return c;
+            foreach (var f in typeof(T).GetFields().Where(f => f.FieldType == typeof(Sprite)))
+            {
+                f.SetValue(c, new Sprite { name = f.Name });
+            }
+            setup(c);
+        });
     }
 
     private static void Pick(RoomsInfo info, long rule)

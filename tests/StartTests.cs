@@ -1,4 +1,5 @@
 using System.IO;
+using GameServer;
 using UnityEngine;
 using Xunit;
 
@@ -7,12 +8,14 @@ public class StartTests : GameTest
     [Fact]
     public void BackOnTheLoginScreenLoadsTheLocalPlayerFromTheServer()
     {
-        Server.Set("general.getPlayer", File.ReadAllText("../../../../stubs/GameServer/world.json").Split("\"general.getPlayer\":")[1].TrimEnd().TrimEnd('}'));
+        WorldServer world = new WorldServer(File.ReadAllText("../../../../stubs/GameServer/world.json"));
+        GameConfig.API_URL = "http://127.0.0.1:" + world.Start() + "/api/";
         Selravex.Vendetta.LoginScreen screen = SceneBuilder.MakeFirstScene();
         Frames.Step(0.02f);
         screen.OnBack();
         Until(() => UrbanPlayers.Instance.Player.Id == 1);
         Assert.Equal("Rex", UrbanPlayers.Instance.Player.Name);
         Assert.Equal(1200, UrbanPlayers.Instance.Player.Clintz);
+        world.Stop();
     }
 }

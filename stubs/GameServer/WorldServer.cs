@@ -14,8 +14,8 @@ namespace GameServer
     /// <summary>
     /// Serves POST http://127.0.0.1:PORT/api/ : {"calls":[{"name":"module.method","params":{...}}]}
     /// is answered by {"results":[{"context":{...},"items":[...]}]}, one result per call, in order.
-    /// The world maps "name" or "name?param=value&amp;..." to a reply; of the keys whose parameters
-    /// all match, the one with the most parameters wins. No game rules.
+    /// The world maps "name" or "name?param=value" to a reply; the key with the matching parameter
+    /// wins over the plain name. No game rules.
     /// </summary>
     public class WorldServer
     {
@@ -51,25 +51,14 @@ namespace GameServer
         /// </summary>
         public int Start(int port = 0)
         {
-            for (int attempt = 0; ; attempt++)
-            {
-                int listenPort = port != 0 ? port : FreePort();
-                HttpListener listener = new HttpListener();
-                listener.Prefixes.Add("http://127.0.0.1:" + listenPort + "/api/");
-                try
-                {
-                    listener.Start();
-                }
-                catch (HttpListenerException) when (port == 0 && attempt < 5)
-                {
-                    listener.Close();
-                    continue;
-                }
-                _listener = listener;
-                Url = "http://127.0.0.1:" + listenPort + "/api/";
-                Task.Run(() => Serve(listener));
-                return listenPort;
-            }
+            int listenPort = port != 0 ? port : FreePort();
+            HttpListener listener = new HttpListener();
+            Url = "http://127.0.0.1:" + listenPort + "/api/";
+            listener.Prefixes.Add(Url);
+            listener.Start();
+            _listener = listener;
+            Task.Run(() => Serve(listener));
+            return listenPort;
         }
 
         public void Stop()
@@ -121,17 +110,7 @@ namespace GameServer
             {
                 body = reader.ReadToEnd();
             }
-            string reply;
-            try
-            {
-                reply = Reply(body);
-            }
-            catch (Exception e)
-            {
-                context.Response.StatusCode = 400;
-                reply = new JsonObject { ["error"] = "bad request: " + e.Message }.ToJsonString();
-            }
-            byte[] bytes = Encoding.UTF8.GetBytes(reply);
+            byte[] bytes = Encoding.UTF8.GetBytes(Reply(body));
             context.Response.ContentType = "application/json";
             context.Response.ContentLength64 = bytes.Length;
             context.Response.OutputStream.Write(bytes, 0, bytes.Length);
@@ -182,36 +161,26 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The number of parameters the key asks for when the call matches it, -1 when it does not.
+        /// 1 when the call matches a "name?param=value" key, 0 for a plain "name" key, -1 otherwise.
         /// </summary>
         private static int Matches(string key, string name, JsonObject parameters)
         {
-            int question = key.IndexOf('?');
-            if ((question < 0 ? key : key.Substring(0, question)) != name)
+            string[] parts = key.Split('?', 2);
+            if (parts[0] != name)
             {
                 return -1;
             }
-            if (question < 0)
+            if (parts.Length == 1)
             {
                 return 0;
             }
-            string[] conditions = key.Substring(question + 1).Split('&');
-            foreach (string condition in conditions)
-            {
-                int equals = condition.IndexOf('=');
-                string param = Uri.UnescapeDataString(equals < 0 ? condition : condition.Substring(0, equals));
-                JsonNode sent;
-                if (!parameters.TryGetPropertyValue(param, out sent)
-                    || (equals >= 0 && Text(sent) != Uri.UnescapeDataString(condition.Substring(equals + 1))))
-                {
-                    return -1;
-                }
-            }
-            return conditions.Length;
+            string[] condition = parts[1].Split('=', 2);
+            JsonNode sent;
+            return parameters.TryGetPropertyValue(condition[0], out sent) && Text(sent) == condition[1] ? 1 : -1;
         }
 
         /// <summary>
-        /// A sent value as written in a key: strings bare, other values as JSON (5, true, null).
+        /// A sent value as written in a key: strings bare, other values as JSON (5, true).
         /// </summary>
         private static string Text(JsonNode node)
         {
