@@ -8,6 +8,8 @@ public class CreateGuildSubView : View {
 	public TMP_InputField guildName;
 	public TMP_InputField guildDescritpion;
 
+	private bool _createGuildFailed;
+
 	public override void Load (SceneMng scene){
 		base.Load (scene);
 		DecreaseElementLoading ();
@@ -50,8 +52,8 @@ public class CreateGuildSubView : View {
 	private void CreateGuild(){
 		Debug.Log ("Create Guild");
 
-		// CreateGuildSuccess is the request-level callback. It runs after both calls, even when
-		// createGuild reported an error in its own callback.
+		// CreateGuildSuccess is the request-level callback. It runs after both calls, and does
+		// nothing when createGuild reported an error in its own callback.
 		APIRequest request = new APIRequest (CreateGuildSuccess, null);
 		request.AddApiCall (new APICall ("guilds.createGuild", 
 			new Dictionary<string, object>{
@@ -67,7 +69,8 @@ public class CreateGuildSubView : View {
 	private void CreateGuildCallback(Properties context, Items items){
 		Debug.Log ("CreateGuildCallback");
 		Debug.Log ("Properties: " + context);
-		if (context.Get<bool> ("error")) {
+		_createGuildFailed = context.Get<bool> ("error");
+		if (_createGuildFailed) {
 			PopupMng.Instance.ShowPopup (false, context.Get<string> ("errorMsg"), null, null, "Ok");
 			return;
 		}
@@ -83,6 +86,9 @@ public class CreateGuildSubView : View {
 	}
 
 	private void CreateGuildSuccess(){
+		if (_createGuildFailed) {
+			return;
+		}
 		UrbanGame.Instance.MenuController.ShowGuild ();
 		PopupMng.Instance.ShowPopup (true, Loc.I._("You have successfully set up your guild"), null, null, "Ok");
 	}

@@ -16,6 +16,7 @@ public class UrbanAPIClient : MonoBehaviour
 {
     private static UrbanAPIClient _instance;
     private static readonly HttpClient _http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+    private int _loadingRequests;
 
     public static UrbanAPIClient Instance
     {
@@ -46,6 +47,7 @@ public class UrbanAPIClient : MonoBehaviour
         bool showLoading = !request.IsMuted() && UrbanGame.Instance != null;
         if (showLoading)
         {
+            _loadingRequests++;
             UrbanGame.Instance.ShowNetworkLoading(true, false);
         }
         Task<List<object>> task = Send(request);
@@ -53,7 +55,8 @@ public class UrbanAPIClient : MonoBehaviour
         {
             yield return null;
         }
-        if (showLoading && UrbanGame.Instance != null)
+        // The loading state ends with the last request that showed it.
+        if (showLoading && --_loadingRequests == 0 && UrbanGame.Instance != null)
         {
             UrbanGame.Instance.ShowNetworkLoading(false, false);
         }

@@ -58,6 +58,8 @@ public class GuildTests : GameTest
         view.OnCreateGuild();
         Popup<AskPopup>().OnValidation();
         Until(() => Popup<ErrorPopup>().errorText.text == "Name taken");
+        Run(0.2f);
+        Assert.True(Popup<ErrorPopup>().gameObject.activeSelf && !Popup<InfoPopup>().gameObject.activeSelf);
     }
 
     [Fact]
