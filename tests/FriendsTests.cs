@@ -86,8 +86,8 @@ public class FriendsTests : SceneTest
         Assert.Equal(500, player.Clintz);
         FB.Mobile.InviteAnswer = AppInviteAnswer.Cancelled;
         popup.InviteFacebook();
-        Frames.Step(0.02f);
-        Frames.Step(0.02f);
-        Assert.False(UrbanGame.Instance.IsNetworkLoading);
+        Run(0.5f);
+        System.Threading.Thread.Sleep(200);
+        Assert.Equal(2, Server.Calls.Count);
     }
 }
