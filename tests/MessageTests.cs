@@ -113,7 +113,7 @@ public class MessageTests : GameTest
 
         Assert.False(kate.answerInputField.interactable);
         kate.OnDelete();
-        Until(() => kate == null);
+        Until(() => kate == null && Server.Calls.Count == 4);
         Assert.Equal("players.removePrivateMessage 2", Call(3, "messageID"));
 
         Server.Stop();
