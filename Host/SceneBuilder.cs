@@ -76,7 +76,7 @@ public static class SceneBuilder
     }
 
     /// <summary>
-    /// The first scene: game root, popups, sound, camera effects and the login screen.
+    /// The first scene: game root, popups, sound, camera effects, Facebook and the login screen.
     /// </summary>
     public static LoginScreen MakeFirstScene()
     {
@@ -84,6 +84,7 @@ public static class SceneBuilder
         MakePopups();
         Make<SoundManager>("SoundManager");
         Make<CameraEffectMng>("CameraEffectMng");
+        Make<FBMng>("FBMng");
         return Make<LoginScreen>("LoginScreen", null, screen =>
         {
             screen.loginPopup = Make<LoginPopup>("LoginPopup", screen.transform, null, false);

@@ -27,17 +27,22 @@ public class CameraEffectMng : MonoBehaviour
     }
 
     /// <summary>
-    /// Only one requester (the invite popup) blurs by id, so the id is not kept.
+    /// Only one requester (the invite popup) blurs by id, so the id is not kept. Without a state
+    /// the blur stays as it was.
     /// </summary>
-    public void Blur(bool enable = true, bool byRequester = false, string id = "")
+    public void Blur(bool? enable = null, bool byRequester = false, string id = "")
     {
+        if (enable == null)
+        {
+            return;
+        }
         if (byRequester)
         {
-            _requested = enable;
+            _requested = enable.Value;
         }
         else
         {
-            _blur = enable;
+            _blur = enable.Value;
         }
     }
 }

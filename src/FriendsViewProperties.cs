@@ -100,6 +100,10 @@ public class FriendsViewProperties {
 		}
 	}
 
+	public List<Player> getFriendList(){
+		return friendList;
+	}
+
 	public string getRewardsInviting(){
 		// "???" shows until the reward has been received from the server.
 		return rewards != null ? rewards : "???";

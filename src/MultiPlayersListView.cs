@@ -15,6 +15,26 @@ public class MultiPlayersListView : MonoBehaviour
     public TextMeshProUGUI playersTxt;
 
     /// <summary>
+    /// Shown: the local player's room gets the player's decks (when it has none) and the local
+    /// player among its players, then the rows and players are displayed.
+    /// </summary>
+    private void OnEnable()
+    {
+        Player player = UrbanPlayers.Instance.Player;
+        Room room = player.GetRoom();
+        if (room.Decks == null || room.Decks.Count == 0)
+        {
+            room.Decks = UrbanCollections.Instance.GetDecks();
+        }
+        if (!room.Players.Contains(player))
+        {
+            room.Players.Add(player);
+        }
+        DisplayDecks();
+        UpdatePlayers();
+    }
+
+    /// <summary>
     /// Rebuilds one row per deck of the local player's room.
     /// </summary>
     public void DisplayDecks()

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Shows the rewards the player gets: the reward animation plays, and once it is opened one reward
-/// item per reward appears under the container.
+/// item per reward appears under the container, in place of the previous reward's items.
 /// Reward items are {"type": "clintz" or "credits", "value": amount}.
 /// </summary>
 public class RewardMng : MonoBehaviour
@@ -46,6 +46,7 @@ public class RewardMng : MonoBehaviour
     /// </summary>
     public void MissionReward(MissionPrize prize)
     {
+        ClearRewards();
         missionRewardAnimation.gameObject.SetActive(true);
         missionRewardAnimation.StartAnimation(() => ShowReward(prize.KindOfPrize, prize.IdOrQuantity));
     }
@@ -55,6 +56,7 @@ public class RewardMng : MonoBehaviour
     /// </summary>
     public void RewardsDailyBox(Items items)
     {
+        ClearRewards();
         dailyBoxAnimation.gameObject.SetActive(true);
         dailyBoxAnimation.StartAnimation(() =>
         {
@@ -81,6 +83,14 @@ public class RewardMng : MonoBehaviour
         else
         {
             Debug.Log("Reward " + kind + " " + amount);
+        }
+    }
+
+    private void ClearRewards()
+    {
+        foreach (Transform item in rewardsContainer)
+        {
+            Destroy(item.gameObject);
         }
     }
 

@@ -1,14 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// Room and mode picker; the info panel reads the current room's battle rule from it.
+/// Room and mode picker; the info panel reads the current room's battle rule from it. The current
+/// mode's room is the local player's room.
 /// </summary>
 public class RoomSelection : MonoBehaviour
 {
-    public Room currentRoom;
-
     public RoomMode GetCurrentMode()
     {
-        return new RoomMode { CurrentRoom = currentRoom };
+        return new RoomMode { CurrentRoom = UrbanGame.Instance.GetPlayer().GetRoom() };
     }
 }

@@ -25,8 +25,8 @@ public class SoloLevelsPack : URModel
 		}
 		
 		/// <summary>
-		/// Every key counts as handled, so the base handler never runs and fields like name and
-		/// cost are not filled here.
+		/// levels and codename are handled here; other keys (id, name, cost...) go to the base
+		/// handler.
 		/// </summary>
 		protected override bool SetSpecificProperty(string key, object value) {
 
@@ -43,7 +43,9 @@ public class SoloLevelsPack : URModel
 					backgroundSoloUR = new UrbanImage(GetBackgroundSoloURL(), false, true);
 					illustrationPictureUR = new UrbanImage(GetIllustrationPictureURL(), false, true);
 					
-			} 
+			} else {
+				return base.SetSpecificProperty(key, value);
+			}
 
 			return true;
 		}

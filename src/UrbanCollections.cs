@@ -68,7 +68,8 @@ public class UrbanCollections
     }
 
     /// <summary>
-    /// The selection starts as the current deck's cards each time the decks are received.
+    /// The selection starts as the current deck's cards when the decks received have another
+    /// current deck than before.
     /// </summary>
     public void AddCardToSelection(InCollectionCard card)
     {
@@ -109,8 +110,8 @@ public class UrbanCollections
         {
             return;
         }
+        Deck previous = _decks.Find(d => d.IsCurrentDeck);
         List<Deck> decks = new List<Deck>();
-        _selection = new List<InCollectionCard>();
         foreach (Properties properties in items.allProperties)
         {
             Deck deck = new Deck(properties);
@@ -120,13 +121,14 @@ public class UrbanCollections
                 _decks[index].IsCurrentDeck = deck.IsCurrentDeck;
                 deck = _decks[index];
             }
-            if (deck.IsCurrentDeck)
-            {
-                _selection.AddRange(deck.GetCards());
-            }
             decks.Add(deck);
         }
         _decks = decks;
+        Deck current = _decks.Find(d => d.IsCurrentDeck);
+        if (previous == null || current != previous)
+        {
+            _selection = current == null ? new List<InCollectionCard>() : new List<InCollectionCard>(current.GetCards());
+        }
 
         List<object> formats = context["deckFormats"] as List<object>;
         if (formats != null)

@@ -13,11 +13,6 @@ public class UrbanGame : MonoBehaviour
     public MenuController MenuController;
 
     /// <summary>
-    /// One of the GameStatics states.
-    /// </summary>
-    public int currentState = GameStatics.GAMESTATE_INIT;
-
-    /// <summary>
     /// True while a request is loading (set by UrbanAPIClient for requests that are not muted).
     /// </summary>
     public bool IsNetworkLoading;
@@ -85,7 +80,6 @@ public class UrbanGame : MonoBehaviour
             return;
         }
         UrbanPlayers.Instance.Player.SetProperties(context);
-        currentState = GameStatics.GAMESTATE_GAME_MENU;
     }
 
     public void ReceivedGetStatus(Properties context, Items items)

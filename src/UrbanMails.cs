@@ -68,14 +68,24 @@ public class UrbanMails
     }
 
     /// <summary>
-    /// Sends a message to a player, given by id or by nickname.
+    /// Sends a message to a player, given by id or by nickname; an error reply runs onFail.
     /// </summary>
     public void SendMessage(string to, string subject, string body, APICall.CallCompletedFunction onSuccess, Action onFail)
     {
         APIRequest request = new APIRequest();
         request.AddApiCall(new APICall("players.sendPrivateMessage",
             new Dictionary<string, object> { { "to", to }, { "subject", subject }, { "body", body } },
-            onSuccess, onFail));
+            (context, items) =>
+            {
+                if (!context.Get<bool>("error"))
+                {
+                    onSuccess(context, items);
+                }
+                else if (onFail != null)
+                {
+                    onFail();
+                }
+            }, onFail));
         UrbanAPIClient.Instance.DoAPIRequestWithDelay(request, 0);
     }
 

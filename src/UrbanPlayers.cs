@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 
 /// <summary>
 /// The local player and the shared registry of the other players, one Player per id.
@@ -84,9 +83,7 @@ public class UrbanPlayers
     /// </summary>
     public List<Player> GetCurrentFriends()
     {
-        // The cache has no accessor of its own.
-        FieldInfo friendList = typeof(FriendsViewProperties).GetField("friendList", BindingFlags.Instance | BindingFlags.NonPublic);
-        return new List<Player>((List<Player>)friendList.GetValue(FriendsViewProperties.instance));
+        return new List<Player>(FriendsViewProperties.instance.getFriendList());
     }
 
     /// <summary>

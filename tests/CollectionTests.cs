@@ -187,7 +187,7 @@ public class CollectionTests : GameTest
         item.OnSell();
         Until(() => list.marketPopup.titleTxt.text == "Sell Rex");
         item.OnDeckButton();
-        Assert.True(card.IsInSelection && item.deckBtnSpriteOO.image.sprite == On);
+        Assert.True(card.IsInSelection && item.deckBtnSpriteOO.image.sprite == On && !CameraEffectMng.Instance.IsBlurred);
         item.OnDeckButton();
         Assert.False(card.IsInSelection || item.deckBtnSpriteOO.image.sprite == On);
 

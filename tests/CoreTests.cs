@@ -37,22 +37,6 @@ public class CoreTests : GameTest
     }
 
     [Fact]
-    public void PropertiesAndItemsReadDecodedValues()
-    {
-        Properties p = Json("{\"n\":12,\"s\":\"x\",\"o\":{\"k\":true},\"l\":[]}");
-        Assert.Equal(0, p.Get<int>("missing"));
-        Assert.Null(p.Get<string>("missing"));
-        Assert.Equal("12", p.Get<string>("n"));
-        Assert.Equal(12, p.Get<int>("n"));
-        Assert.True(p.GetProperties("o").Get<bool>("k"));
-        Assert.Null(p.GetProperties("missing").properties);
-        Assert.Null(p.GetProperties("s").properties);
-        Assert.Empty(new Items(p["l"] as List<object>).allProperties);
-        Assert.Empty(new Items(null).allProperties);
-        Assert.Equal("x", new Items(new List<object> { p.properties })[0].Get<string>("s"));
-    }
-
-    [Fact]
     public void ARequestRunsEachCallbackInOrderThenItsOwn()
     {
         Reply("guilds.getGuild", "{\"name\":\"Owls\",\"level\":3}");

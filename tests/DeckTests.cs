@@ -72,6 +72,8 @@ public class DeckTests : GameTest
     {
         Make<CameraEffectMng>();
         LoadDecks(DeckJson(2, "Beta", true));
+        UrbanCollections.Instance.AddCardToSelection(new InCollectionCard(Json("{\"id_player_character\":31}")));
+        LoadDecks(DeckJson(2, "Beta", true));
         NewDeckPopup popup = Make<NewDeckPopup>(active: false, setup: p =>
         {
             p.tween = Make<EasyTween>(parent: p.transform);
@@ -91,8 +93,8 @@ public class DeckTests : GameTest
         Until(() => UrbanCollections.Instance.GetDecks().Count == 2);
         Run(0.5f);
         Deck deck = UrbanCollections.Instance.GetDecks()[1];
-        Assert.Equal((9L, "Aggro", 3), (deck.Id, deck.Name, deck.NbCards));
-        Assert.Equal("[21,22,23]", Server.Calls.Last().parameters["characters"].ToJsonString());
+        Assert.Equal((9L, "Aggro", 4), (deck.Id, deck.Name, deck.NbCards));
+        Assert.Equal("[21,22,23,31]", Server.Calls.Last().parameters["characters"].ToJsonString());
         Assert.Equal("Aggro", screen.decksContent.GetComponentsInChildren<DeckUI>()[1].nameTxt.text);
         Assert.False(popup.gameObject.activeSelf || CameraEffectMng.Instance.IsBlurred);
     }
@@ -118,11 +120,9 @@ public class DeckTests : GameTest
     {
         Player player = LocalPlayer("{\"id\":1,\"name\":\"Rex\",\"room\":{\"id\":4}}");
         Room room = player.GetRoom();
-        room.Decks = new List<Deck> { new Deck(Json(DeckJson(1, "Alpha"))), new Deck(Json(DeckJson(2, "Beta", true))) };
-        room.Players.Add(player);
+        LoadDecks(DeckJson(1, "Alpha") + "," + DeckJson(2, "Beta", true));
         MultiPlayersListView view = Make<MultiPlayersListView>(setup: v => v.deckLinePrefab = Make<DeckLine>(active: false));
         view.fightButton.interactable = false;
-        view.DisplayDecks();
         DeckLine[] lines = view.decksContent.GetComponentsInChildren<DeckLine>();
         Assert.Equal(new[] { "Alpha", "6", "12", "6", "3" }, Texts(lines[0].name, lines[0].stars, lines[0].power, lines[0].damage, lines[0].charCount));
         Color green = new Color(0.8f, 1, 0.8f);

@@ -145,7 +145,7 @@ public class MessageTests : GameTest
         Until(() => !popup.gameObject.activeSelf);
         Assert.Equal(("players.sendPrivateMessage Zed Yo Hello", false), (Call(0, "to", "subject", "body"), CameraEffectMng.Instance.IsBlurred));
 
-        Server.Stop();
+        Reply("players.sendPrivateMessage", "{\"error\":true,\"errorMsg\":\"Unknown player\"}");
         view.OnNewMessage();
         popup.toTxtField.text = popup.subjectTxtField.text = popup.mailTxtField.text = "x";
         popup.OnSend();

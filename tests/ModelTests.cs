@@ -51,8 +51,9 @@ public class ModelTests : GameTest
     [Fact]
     public void SoloLevelsPackReadsLevelsAndPictures()
     {
-        SoloLevelsPack pack = new SoloLevelsPack(Json("{\"codename\":\"abc\",\"levels\":[{\"id\":31,\"battleRule\":{\"id\":20,\"name\":\"solo\"},\"victories\":2,\"gold\":true},{\"id\":32,\"battleRule\":{\"id\":20,\"name\":\"solo\"}}]}"));
+        SoloLevelsPack pack = new SoloLevelsPack(Json("{\"id\":7,\"name\":\"Docks\",\"cost\":50,\"isUnlocked\":true,\"codename\":\"abc\",\"levels\":[{\"id\":31,\"battleRule\":{\"id\":20,\"name\":\"solo\"},\"victories\":2,\"gold\":true},{\"id\":32,\"battleRule\":{\"id\":20,\"name\":\"solo\"}}]}"));
         Assert.Same(UrbanRooms.Instance.AddRoom(Json("{\"id\":32}"), false), pack.GetLevels()[1]);
+        Assert.Equal((7, "Docks", 50, true), (pack.GetId(), pack.GetName(), pack.GetCost(), pack.Unlocked()));
         Assert.Equal(UrbanImageLoader.STATICS_HOST + "/urimages/illustration/solo/abc_btn.png", pack.GetBtnPictureURL());
         Assert.Equal(UrbanImageLoader.STATICS_HOST + "/urimages/illustration/solo/abc_vig.jpg", pack.GetIllustrationPictureURL());
         Assert.Equal((2, 1, false), (pack.GetLevelsCount(), pack.GetCompletedLevelsCount(), pack.IsFullGold()));

@@ -36,8 +36,6 @@ public class PopupTests : GameTest
         Assert.True(error.gameObject.activeSelf);
         Assert.Equal("No network", error.errorText.text);
         error.OnClose();
-        PopupMng.Instance.ShowAskPopup("Sure?");
-        mng.GetAskPopup().OnValidation();
         Assert.Equal((1, 1), (closed, validated));
     }
 

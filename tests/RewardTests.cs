@@ -105,13 +105,17 @@ public class RewardTests : GameTest
     public void RewardBoxesShowTheirItemsOnceWhenOpenedAndResetToTheStartPose()
     {
         RewardMng rewards = Rewards();
-        rewards.RewardsDailyBox(new Items((List<object>)Decode("[{\"type\":\"clintz\",\"value\":150},{\"type\":\"credits\",\"value\":3}]")));
+        Items items = new Items((List<object>)Decode("[{\"type\":\"clintz\",\"value\":150},{\"type\":\"credits\",\"value\":3}]"));
+        rewards.RewardsDailyBox(items);
         DailyBoxAnimation daily = rewards.dailyBoxAnimation;
         Check(daily, () => rewards.rewardsContainer.childCount);
         Assert.Equal("+150", rewards.rewardsContainer.GetComponentInChildren<RewardClintzItem>().value.text);
         RewardCreditsItem credits = rewards.rewardsContainer.GetComponentInChildren<RewardCreditsItem>();
         Assert.Equal("+3", credits.value.text);
         Assert.True(credits.apparitionTween.IsObjectOpened());
+        rewards.RewardsDailyBox(items);
+        Frames.Step(0.02f);
+        Assert.Equal(0, rewards.rewardsContainer.childCount);
 
         int ends = 0;
         ArcadeRewardBoxAnim arcade = Box<ArcadeRewardBoxAnim>();

@@ -43,7 +43,7 @@ public class RoomsInfoTests : GameTest
             }
         });
         info.ClosePanel();
-        Pick(info, rule);
+        Pick(rule);
         info.OpenPanel();
         Settle(1);
         return info;
@@ -61,9 +61,9 @@ public class RoomsInfoTests : GameTest
         });
     }
 
-    private static void Pick(RoomsInfo info, long rule)
+    private static void Pick(long rule)
     {
-        info.roomSelection.currentRoom = UrbanRooms.Instance.AddRoom(Json($$$"""{"id":{{{rule}}},"battleRule":{"id":{{{rule}}}}}"""), false);
+        LocalPlayer("{\"room\":{\"id\":" + rule + ",\"battleRule\":{\"id\":" + rule + "}}}");
     }
 
     private void Settle(int calls)
@@ -109,7 +109,7 @@ public class RoomsInfoTests : GameTest
         Assert.Equal("", ui.staffBanText.text);
 
         Reply(Call + "?content=description", """{"rulesData":{"introduction":"Intro","description":"Desc","rules":["R1"],"floorData":["F1"],"prizes":{"day":["D"],"week":["W"],"month":["M"]}}}""");
-        Pick(info, 4);
+        Pick(4);
         info.OpenPanel();
         Settle(2);
         Assert.Equal("Survivor :", ui.rulesTitle.text);
@@ -119,7 +119,7 @@ public class RoomsInfoTests : GameTest
         Assert.Equal("\nDay :\nD\n\nWeek :\nW\n\nMonth :\nM", ui.notesText.text);
 
         info.ClosePanel();
-        Pick(info, 2);
+        Pick(2);
         info.OpenPanel();
         Assert.Equal("Training :", ui.rulesTitle.text);
         Assert.StartsWith("The Training mode", ui.mainRulesText.text);

@@ -12,6 +12,10 @@ public class StartTests : GameTest
         GameConfig.API_URL = "http://127.0.0.1:" + world.Start() + "/api/";
         Selravex.Vendetta.LoginScreen screen = SceneBuilder.MakeFirstScene();
         Frames.Step(0.02f);
+        screen.OnFBLogin();
+        ErrorPopup error = (ErrorPopup)PopupMng.Instance.popups[1];
+        Until(() => error.gameObject.activeSelf);
+        Assert.Equal(Facebook.Unity.FB.NotAvailable, error.errorText.text);
         screen.OnBack();
         Until(() => UrbanPlayers.Instance.Player.Id == 1);
         Assert.Equal("Rex", UrbanPlayers.Instance.Player.Name);

@@ -805,14 +805,7 @@ namespace UnityEngine
         internal static Object Clone(Object original)
         {
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-            GameObject source = original is Component c ? c.go : original as GameObject;
-            if (source == null)
-            {
-                Object copy = (Object)RuntimeHelpers.GetUninitializedObject(original.GetType());
-                CopyFields(original, copy, map);
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            GameObject source = original is Component c ? c.go : (GameObject)original;
             GameObject root = Build(source, map);
             root._active = false;
             root.name = source.name + "(Clone)";

@@ -93,11 +93,6 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float time
-        {
-            get { return (float)Engine.now; }
-        }
-
         public static float deltaTime { get; internal set; }
         public static int frameCount { get; internal set; }
     }
