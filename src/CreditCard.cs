@@ -26,6 +26,10 @@ public class CreditCard : MonoBehaviour
         creditsAmount1Txt.text = Loc.I._("{0} Credits", _urbanProduct.creditsAmount);
         creditsAmount2Txt.text =_urbanProduct.creditsAmount + string.Empty;
         priceTxt.text = _urbanProduct.localizedPriceString;
+
+        // A card created active ran OnEnable before it had its product.
+        if (gameObject.activeInHierarchy)
+            OnEnable();
     }
 
     void OnEnable()

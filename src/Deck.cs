@@ -28,8 +28,10 @@ public class Deck : URModel {
             this.SetProperties(properties);
         }
 
-        // The id list is always created at declaration, so this call returns it unchanged and
-        // never parses deckValue.
+        // The id list is parsed from deckValue when the server sent one.
+        if (!string.IsNullOrEmpty(this.deckValue)) {
+            this._cardsID = null;
+        }
         this.GetCardsID();
         this.isNew = false;
         // A deck built from server data is already saved, so it stops waiting for an id once a

@@ -23,8 +23,8 @@ public class DeckFormatsPopup : MonoBehaviour
     }
 
     /// <summary>
-    /// Previous rows are destroyed before the new format's criteria are added; the list itself is
-    /// not cleared.
+    /// Previous rows are destroyed and dropped from the list before the new format's criteria are
+    /// added.
     /// </summary>
     public void SetDeckFormatItem (DeckFormat deckFormat)
     {
@@ -32,6 +32,7 @@ public class DeckFormatsPopup : MonoBehaviour
             foreach (GameObject gm in _criteriasUIs) {
                 Destroy(gm);
             }
+            _criteriasUIs.Clear();
         } else {
             _criteriasUIs = new List<GameObject>();
         }

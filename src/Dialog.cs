@@ -87,8 +87,10 @@ public class Dialog : MonoBehaviour {
             }
         }
         else {
-			if(_callback != null) {
-                _callback();
+			Action callback = _callback;
+			_callback = null;
+			if(callback != null) {
+                callback();
             }
 
             // The delay lets the hide animation play before the characters are deactivated.
@@ -120,11 +122,10 @@ public class Dialog : MonoBehaviour {
         }
     }
 
-    /// <summary>
-    /// Throws if no sentence has been shown yet, since _currentCharacter is still null.
-    /// </summary>
     public void HideCharacters() {
-        _currentCharacter.ShowCharacter(false);
+        if (_currentCharacter != null) {
+            _currentCharacter.ShowCharacter(false);
+        }
     }
 
     public void DisableNextButton(bool disable) {

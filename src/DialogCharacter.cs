@@ -45,13 +45,12 @@ public class DialogCharacter : MonoBehaviour {
         _forceReveal = false;
         sentenceTxt.maxVisibleCharacters = 0;
         sentenceTxt.text = (text.Length > 0) ? text : _textToShow;
+        StopAllCoroutines();
         StartCoroutine(RevealingText());
     }
 		
 	IEnumerator RevealingText() {
-		// Counts string length, which includes rich text tags, so tagged text can take extra steps
-		// after it is fully visible.
-		int totalVisibleCharacter = sentenceTxt.text.Length;
+		int totalVisibleCharacter = sentenceTxt.textInfo.characterCount;
 		int counter = 0;
 
 		while ( counter <= totalVisibleCharacter && !_forceReveal) {
@@ -59,8 +58,7 @@ public class DialogCharacter : MonoBehaviour {
 			sentenceTxt.maxVisibleCharacters = visibleCount;
 			counter++;
 
-			// The delay is fixed at 0.05 s; typingSpeed is not read.
-			yield return new WaitForSeconds(0.05f);
+			yield return new WaitForSeconds(typingSpeed);
 		}
 
         if (_callback != null) {
@@ -71,7 +69,7 @@ public class DialogCharacter : MonoBehaviour {
     public void ForceRevealText() {
         // Stops the loop at its next step and shows the whole text at once.
         _forceReveal = true;
-        sentenceTxt.maxVisibleCharacters = sentenceTxt.text.Length;
+        sentenceTxt.maxVisibleCharacters = sentenceTxt.textInfo.characterCount;
     }
 
 }

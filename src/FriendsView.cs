@@ -91,17 +91,18 @@ public class FriendsView : View {
 				_currentFriendsList.Add(player);
 			}
 		}
+		ApplyFilters ();
 	}
 
 	/// <summary>
-	/// This clears the row objects but not _currentFriendsList, so a later DisplayFriends skips
-	/// players still listed there.
+	/// Clears the rows and the players they show, so a later DisplayFriends builds them again.
 	/// </summary>
 	public void DestroyFriendList(){
 		foreach (FriendInListPrefabUI playerInstance in friendObjects) {
 			Destroy(playerInstance.gameObject);
 		}
 		friendObjects.Clear();
+		_currentFriendsList.Clear();
 	}
 
 	public void OnSearch(string s){

@@ -262,12 +262,11 @@ public class Guild : URModel {
 		return this.totalMembers;
 	}
 
-	/// <summary>
-	/// totalMembers is not decremented here.
-	/// </summary>
 	public void RemovePlayer (Player targetPlayer)
 	{
-		this.members.Remove (targetPlayer);
+		if (this.members.Remove (targetPlayer)) {
+			this.totalMembers--;
+		}
 		targetPlayer.CleanGuild ();
 	}
 }

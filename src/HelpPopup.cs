@@ -20,6 +20,7 @@ public class HelpPopup : MonoBehaviour, IPointerDownHandler, IPointerUpHandler {
     private Canvas canvas;
     private bool isAppearing;
     private bool shouldBeDestroyed;
+    private Coroutine longPressTimer;
     private Vector2 touchPosition;
     private RectTransform prefabRect;
     private RectTransform canvasRect;
@@ -70,12 +71,13 @@ public class HelpPopup : MonoBehaviour, IPointerDownHandler, IPointerUpHandler {
             isPressed = true;
             // Stores the press point in canvas-local coordinates for SetPopupPos.
             WorldToScreenPosition(data.pressPosition);
-            StartCoroutine(StartLongPress());
+            longPressTimer = StartCoroutine(StartLongPress());
         }
     }
     public void OnPointerUp(PointerEventData data) {
         if (isPressed) {
             isPressed = false;
+            StopCoroutine(longPressTimer);
         }
         if (isLongPressed) {
             isLongPressed = false;

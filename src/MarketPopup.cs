@@ -135,19 +135,17 @@ public class MarketPopup : MonoBehaviour {
             }, SoldSuccess, SoldFailed));
         }
 
-        // The achievement is unlocked when the request is sent, before the server answers.
-        AchievementsMng.Instance.UnlockAchievement(16, 100);
-
         UrbanAPIClient.Instance.DoAPIRequestWithDelay(request, 0);
     }
 
     public void SoldSuccess (Properties context, Items items) {
-        // A server error is shown only when it carries a message; an error without one falls
-        // through to the success path.
-        if(context.Exist("error") && context.Get<bool>("error") && context.Exist("errorMsg") && context.Get<string>("errorMsg") != null) {
+        // A server error shows its message, if any, and the card stays unsold.
+        if(context.Exist("error") && context.Get<bool>("error")) {
             PopupMng.Instance.ShowPopup(true, context.Get<string>("errorMsg"), null, null);
             return;
         }
+
+        AchievementsMng.Instance.UnlockAchievement(16, 100);
 
         SoundManager.Instance.PlayFx("MarketSell");
         // A "totalClintz" field marks a bank sale; the player's balance is then updated locally

@@ -69,8 +69,9 @@ public class PlayerMission : URModel, System.IComparable<PlayerMission> {
 		
 		if (percentage < other.percentage)
 			return 1;
-		// Equal missions never return 0, so the order between ties is not stable.
-		return -1;
+		if (percentage > other.percentage)
+			return -1;
+		return 0;
 	}
 
 }

@@ -54,13 +54,13 @@ public class PopupNewMessage : MonoBehaviour {
 			return;
 		}
 		UrbanMails.Instance.SendMessage(toTxtField.text, subjectTxtField.text, mailTxtField.text, OnSuccessSend, OnFailedSend);
-		// Fields clear immediately on send. After a failure the user must retype the message.
-		toTxtField.text = string.Empty;
-		subjectTxtField.text = string.Empty;
-		mailTxtField.text = string.Empty;
 	}
 
 	public void OnSuccessSend(Properties context, Items properties){
+		// Fields clear once the message is sent; after a failure they keep the message.
+		toTxtField.text = string.Empty;
+		subjectTxtField.text = string.Empty;
+		mailTxtField.text = string.Empty;
 		Show (false);
 	}
 

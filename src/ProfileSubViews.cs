@@ -83,7 +83,10 @@ public class ProfileSubViews : View
 
         // Game modes
         Properties rankings = playerProfile.GetProperties("rankings");
-        // A profile with no rankings skips this block and leaves the rankings list unchanged.
+        // The previous profile's rankings are removed; a profile with no rankings leaves the list
+        // empty.
+        foreach (Transform gameModeItem in gameModesContent)
+            Destroy(gameModeItem.gameObject);
         if (rankings.properties != null)
         {
             foreach (KeyValuePair<string, object> item in rankings.properties)
@@ -283,12 +286,11 @@ public class ProfileSubViews : View
         bioInputField.gameObject.SetActive(false);
 
         Player player = UrbanPlayers.Instance.Player;
-        // The raw input is used, so a bio saved empty displays as an empty string here, not the
-        // placeholder.
+        // The raw input is shown; the placeholder is kept as an empty bio.
         string bio = bioInputField.text;
 
         bioText.text = bio;
 
-        player.Bio = bio;
+        player.Bio = bio != NO_BIO_TEXT ? bio : string.Empty;
     }
 }

@@ -67,7 +67,7 @@ public class RuleLogView : MonoBehaviour {
 
     void ReceivedBattleRuleInfos(Properties context, Items items) {
         // The raw value is kept for the tourney list. The Properties form may throw, and then
-        // _infosProp is left as it was.
+        // _infosProp stays null, as set by Clear.
         _infos = context["infos"];
         try {
             _infosProp = context.GetProperties("infos");
@@ -86,7 +86,7 @@ public class RuleLogView : MonoBehaviour {
         if (_infoBeingRequested) return;
         // There is something to show when there are logs, or, with no logs, when the infos are
         // non-null or non-empty.
-        _hasInfos = (_logs == null || _logs.allProperties.Length == 0) ? _infos != null || (_infosProp != null && _infosProp.properties.Count > 0) : true;
+        _hasInfos = (_logs == null || _logs.allProperties.Length == 0) ? _infos != null || (_infosProp != null && _infosProp.properties != null && _infosProp.properties.Count > 0) : true;
         if (_hasInfos) {
             var result = GetStandardLogs();
             logTxt.text = result;
@@ -108,6 +108,7 @@ public class RuleLogView : MonoBehaviour {
         // Switch by rule name
         switch( _lastBattleRule.GetName().ToLower() ) {
         case "elo":
+            if (_infosProp == null) break;
             output.Append(Loc.I._("Current") + " : " + _infosProp["elo"] + " ELO");
             output.Append("\n");
             if (_infosProp.Exist("halloffame")) {
@@ -129,7 +130,7 @@ public class RuleLogView : MonoBehaviour {
             }
             break;
         case "survivor":
-            if (_infosProp.Exist("score")) {
+            if (_infosProp != null && _infosProp.Exist("score")) {
                 int score = _infosProp.Get<int>("score");
                 if (score > 1) {
                     output.Append(Loc.I._("{0} victories in the current serie", new object[] { score }));
@@ -231,6 +232,8 @@ public class RuleLogView : MonoBehaviour {
         logTxt.text = string.Empty;
         _logs = null;
         _infos = null;
-        moreInfoButton.interactable = false;
+        _infosProp = null;
+        if (moreInfoButton != null)
+            moreInfoButton.interactable = false;
     }
 }

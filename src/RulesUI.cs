@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 
 using UnityEngine;
@@ -321,15 +322,14 @@ public class RulesUI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The dates dictionary indexer throws KeyNotFoundException when "startingDate" was not sent,
-	/// and that includes the state right after ClearRules. A value of 0 is treated as "no date" and
+	/// A missing "startingDate" (as right after ClearRules) or a value of 0 means "no date" and
 	/// produces an empty string.
 	/// </summary>
 	public string DisplayStartingDate()
 	{
 		string output = String.Empty;
 		
-		if (RoomsInfoProperties.instance.GetRules () != null && RoomsInfoProperties.instance.GetRules().dates["startingDate"] != 0)
+		if (RoomsInfoProperties.instance.GetRules () != null && RoomsInfoProperties.instance.GetRules().dates.GetValueOrDefault("startingDate") != 0)
 		{
 			output = TimeTool.ParseDateLocale (RoomsInfoProperties.instance.GetRules().dates["startingDate"], Loc.I.GetCurrentLocaleCode ());
 		}
@@ -344,7 +344,7 @@ public class RulesUI : MonoBehaviour
 	{
 		string output = String.Empty;
 		
-		if (RoomsInfoProperties.instance.GetRules () != null && RoomsInfoProperties.instance.GetRules().dates["endingDate"] != 0)
+		if (RoomsInfoProperties.instance.GetRules () != null && RoomsInfoProperties.instance.GetRules().dates.GetValueOrDefault("endingDate") != 0)
 		{
 			output = TimeTool.ParseDateLocale (RoomsInfoProperties.instance.GetRules().dates["endingDate"], Loc.I.GetCurrentLocaleCode ());
 		}

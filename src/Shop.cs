@@ -41,9 +41,11 @@ public class Shop : View
         if (UrbanShopPacks.Instance.HasCreditsPromo())
             nbNotif++;
 
-        // The icon is shown only when there is something to count; a zero count leaves it as is.
+        // The icon is shown only when there is something to count.
         if (nbNotif > 0)
             notificationIcon.Show(nbNotif);
+        else
+            notificationIcon.Hide();
     }
 
     void OnEnable()

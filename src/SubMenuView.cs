@@ -41,6 +41,8 @@ public abstract class SubMenuView : MonoBehaviour
     {
         foreach (var subView in subViews)
         {
+            if (subView == null)
+                continue;
             string goName = subView.gameObject.name;
             // Matched by GameObject name; a name with no match leaves the current view shown.
             if (goName.Equals(name))

@@ -27,7 +27,8 @@ public abstract class View : MonoBehaviour
 
     void OnEnable()
     {
-        // The handler removes itself when loading ends, so each enable adds it once more.
+        // The handler removes itself when loading ends; it is added at most once.
+        OnEndLoading -= DoWhenFinishLoading;
         OnEndLoading += DoWhenFinishLoading;
     }
 

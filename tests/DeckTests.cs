@@ -144,6 +144,7 @@ public class DeckTests : GameTest
     {
         Deck server = new Deck(Json(DeckJson(1, "Alpha", true)));
         Assert.Equal((6, 12, 6), (server.Stars, server.Power, server.Damage));
+        Assert.Equal(new long[] { 11, 12, 13 }, server.GetCardsID());
         Assert.Equal(server, new Deck(Json("{\"id\":1,\"name\":\"Alpha\",\"deckValue\":\"11#12#13\"}")));
         Assert.NotEqual(server, new Deck(Json("{\"id\":1,\"name\":\"Other\",\"deckValue\":\"11#12#13\"}")));
 
@@ -156,7 +157,7 @@ public class DeckTests : GameTest
         Assert.Equal(new Deck(Json("{\"id\":0,\"name\":\"Copy\",\"deckValue\":\"11#12#13#14\"}")), copy);
         copy.RemoveCard(server.GetCards()[1]);
         Assert.Equal(new long[] { 11, 13, 14 }, copy.GetCardsID());
-        Assert.Equal(new Deck(Json("{\"id\":0,\"name\":\"Copy\",\"deckValue\":\"Changing\"}")), copy);
+        Assert.NotEqual(new Deck(Json("{\"id\":0,\"name\":\"Copy\",\"deckValue\":\"11#13#14\"}")), copy);
 
         copy.IsNew = false;
         Deck waiting = new Deck(copy);

@@ -39,6 +39,12 @@ public class FriendsTests : SceneTest
         view.gameObject.SetActive(true);
         Run(0.5f);
         Assert.Single(Server.Calls);
+        view.OnSearch("");
+        view.DestroyFriendList();
+        view.gameObject.SetActive(false);
+        view.gameObject.SetActive(true);
+        Frames.Step(0.02f);
+        Assert.Equal("Alice,alan,Bob", Shown());
     }
 
     [Fact]

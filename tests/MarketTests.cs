@@ -129,6 +129,15 @@ public class MarketTests : SceneTest
         market.OnSell();
         Until(() => Shown<InfoPopup>() != null);
         Assert.Equal("Not yours", Shown<InfoPopup>().infoText.text);
+        Reply("market.sellCharacterToBank", "{\"error\":true}");
+        bool sold = false;
+        market.OnCardSold += () => sold = true;
+        Shown<InfoPopup>().OnClose();
+        Until(() => Shown<InfoPopup>() == null);
+        market.OnSell();
+        Until(() => Shown<InfoPopup>() != null);
+        Shown<InfoPopup>().OnClose();
+        Assert.False(sold);
         Server.Stop();
         market.OnSell();
         Until(() => Shown<ErrorPopup>() != null);

@@ -141,8 +141,8 @@ public class MessageTests : GameTest
         popup.mailTxtField.text = "Hello";
         Assert.True(popup.sendButton.interactable);
         popup.OnSend();
-        Assert.Equal("", popup.toTxtField.text + popup.subjectTxtField.text + popup.mailTxtField.text);
         Until(() => !popup.gameObject.activeSelf);
+        Assert.Equal("", popup.toTxtField.text + popup.subjectTxtField.text + popup.mailTxtField.text);
         Assert.Equal(("players.sendPrivateMessage Zed Yo Hello", false), (Call(0, "to", "subject", "body"), CameraEffectMng.Instance.IsBlurred));
 
         Reply("players.sendPrivateMessage", "{\"error\":true,\"errorMsg\":\"Unknown player\"}");
@@ -150,6 +150,7 @@ public class MessageTests : GameTest
         popup.toTxtField.text = popup.subjectTxtField.text = popup.mailTxtField.text = "x";
         popup.OnSend();
         Until(() => Error.gameObject.activeSelf);
+        Assert.Equal(("xxx", true), (popup.toTxtField.text + popup.subjectTxtField.text + popup.mailTxtField.text, popup.sendButton.interactable));
         popup.toTxtField.text = "Kate";
         popup.OnCancel();
         Run(0.5f);

@@ -73,9 +73,30 @@ public class MiscTests : GameTest
         Assert.Equal("No", rex.sentenceTxt.text);
         dialog.OnClick();
         Assert.True(ended);
+        ended = false;
+        dialog.OnClick();
+        dialog.OnClick();
+        Assert.False(ended);
         Assert.True(rex.gameObject.activeSelf);
         Run(0.7f);
         Assert.False(kate.gameObject.activeSelf || rex.gameObject.activeSelf || dialog.nextButtonImg.raycastTarget);
+    }
+
+    [Fact]
+    public void ASpeakerTypesOneSentenceAtATimeLeavingOutTags()
+    {
+        DialogCharacter kate = Speaker("Kate");
+        kate.gameObject.SetActive(true);
+        int typed = 0;
+        kate.ShowCharacter(true, "Hello there", () => typed++);
+        Run(0.5f);
+        kate.ForceRevealText();
+        kate.ShowCharacter(true, "<b>Hi</b>", () => typed++);
+        Run(1f);
+        Assert.True(typed == 1 && kate.IsFinished);
+        kate.ShowCharacter(true, "<i>Bye</i>");
+        kate.ForceRevealText();
+        Assert.True(kate.IsFinished);
     }
 
     private static DialogSet.Sentence Line(string who, string text)

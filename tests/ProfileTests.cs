@@ -42,6 +42,11 @@ public class ProfileTests : SceneTest
         Assert.Equal("<color=blue>[No description]</color>", view.bioText.text);
         Assert.True(view.guildBand.activeSelf);
         Assert.Equal("Owls", view.guildName.text);
+        view.gameObject.SetActive(false);
+        view.gameObject.SetActive(true);
+        Until(() => Server.Calls.FindAll(c => c.name == "players.getPlayerProfile").Count == 2 && !UrbanGame.Instance.IsNetworkLoading);
+        Frames.Step(0.02f);
+        Assert.Equal(3, view.gameModesContent.childCount);
     }
 
     [Fact]

@@ -153,6 +153,7 @@ public class RewardTests : GameTest
         UrbanGame.Instance.SetBattleID(0);
         list.Sort();
         Assert.Equal(new[] { done, isNew, high, battle, low }, list);
+        Assert.Equal(0, low.CompareTo(Mission(",\"percentage\":10")));
     }
 
     [Fact]

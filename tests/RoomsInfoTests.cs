@@ -107,6 +107,8 @@ public class RoomsInfoTests : GameTest
         Assert.False(info.gameObject.activeSelf || info.rulesPanel.activeSelf || info.laddersButton.gameObject.activeSelf);
         Assert.Empty(RoomsInfoProperties.instance.GetRules().scoringRules);
         Assert.Equal("", ui.staffBanText.text);
+        ui.LoadRules(12);
+        Assert.Equal("Starting Date : \nEnding Date : ", ui.otherRulesTitle.text);
 
         Reply(Call + "?content=description", """{"rulesData":{"introduction":"Intro","description":"Desc","rules":["R1"],"floorData":["F1"],"prizes":{"day":["D"],"week":["W"],"month":["M"]}}}""");
         Pick(4);

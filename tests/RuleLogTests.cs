@@ -3,10 +3,10 @@ using Xunit;
 
 public class RuleLogTests : GameTest
 {
-    private RuleLogView Request(string rule)
+    private RuleLogView Request(string rule, bool moreInfoButton = true)
     {
         LocalPlayer("""{"id":1,"name":"Rex"}""");
-        RuleLogView view = Make<RuleLogView>();
+        RuleLogView view = Make<RuleLogView>(setup: v => v.moreInfoButton = moreInfoButton ? v.moreInfoButton : null);
         view.RequestInfos(UrbanRooms.Instance.AddRoom(Json("{\"id\":3,\"battleRule\":{\"id\":3,\"name\":\"" + rule + "\"}}"), false));
         Until(() => view.logTxt.text != "");
         return view;
@@ -49,6 +49,6 @@ public class RuleLogTests : GameTest
     {
         Reply("players.getBattleRuleInfos", "{\"infos\":" + infos + "}");
         Reply("players.getBattleHistoryPage", """{"error":true,"errorMsg":"No history"}""", "[" + Battle(1, 7, 0, 12) + "]");
-        Assert.Equal("<b>Infos " + rule + " :</b>\n" + lines + "\n", Request(rule).logTxt.text);
+        Assert.Equal("<b>Infos " + rule + " :</b>\n" + lines + "\n", Request(rule, false).logTxt.text);
     }
 }

@@ -113,13 +113,13 @@ public class ShopTests : GameTest
         Shop shop = OpenShop(() => "[{\"productID\":\"cr1\",\"creditsAmount\":100,\"promotion\":{\"dateEnd\":" + ((start = TimeTool.UnixTimeNow()) + 90064)
             + "}},{\"productID\":\"cr5\",\"creditsAmount\":500}]");
         Until(() => UrbanShopPacks.Instance.GetTokenzPacks().Count == 3);
-        shop.creditsPacksView.UpdateCreditsView();
-        // The promotion ends 90061 s after the card shows.
+        // The promotion ends 90061 s after the card shows, in the open credits view.
         while (TimeTool.UnixTimeNow() < start + 3)
         {
             System.Threading.Thread.Sleep(1);
         }
         _menu.GoCredits(true);
+        shop.creditsPacksView.UpdateCreditsView();
         CreditCard[] cards = shop.creditsPacksView.creditsPackContent.GetComponentsInChildren<CreditCard>();
         Assert.Equal("100 Credits 1 $,500 Credits 4 $", string.Join(",", cards.Select(c => c.creditsAmount1Txt.text + " " + c.priceTxt.text)));
         Assert.Equal((true, false), (cards[0].timerGO.activeSelf, cards[1].timerGO.activeSelf));

@@ -128,9 +128,6 @@ namespace Selravex.Vendetta
             }, new APICall.CallCompletedFunction(this.ReceivePurchaseOffer)));
 
             UrbanAPIClient.Instance.DoAPIRequestWithDelay(apiRequest, 0);
-			// The achievement is unlocked as soon as the request is sent, before the server
-			// answers, so it is granted even if the purchase fails.
-			AchievementsMng.Instance.UnlockAchievement(BaseAchievement.TypeAchievement.MARKET_BUY_CARD, 100d);
         }
 
         private void ReceivePurchaseOffer(Properties context, Items items)
@@ -142,6 +139,7 @@ namespace Selravex.Vendetta
             else
             {
                 SoundManager.Instance.PlayFx("MarketBuy");
+                AchievementsMng.Instance.UnlockAchievement(BaseAchievement.TypeAchievement.MARKET_BUY_CARD, 100d);
                 // The balance comes from the server reply rather than being worked out on the
                 // client, so it stays in step with the server.
                 UrbanPlayers.Instance.Player.Clintz = context.Get<long>("remainingClintz");

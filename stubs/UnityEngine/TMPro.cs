@@ -22,13 +22,13 @@ namespace TMPro
         public int maxVisibleCharacters { get; set; } = 99999;
 
         /// <summary>
-        /// characterCount is the length of the current text, rich text tags included.
+        /// characterCount is the length of the current text without its rich text tags.
         /// </summary>
         public TMP_TextInfo textInfo
         {
             get
             {
-                _textInfo.characterCount = _text.Length;
+                _textInfo.characterCount = System.Text.RegularExpressions.Regex.Replace(_text, "<[^>]*>", string.Empty).Length;
                 return _textInfo;
             }
         }
