@@ -5,7 +5,7 @@ public abstract class AbstractAnimation : MonoBehaviour
 {
 	// Callback instance
 	UnityAction _callback;
-	bool _open;
+	bool _callbackFired;
 
 	// Method to be implemented
 	protected abstract void StartAnim ();
@@ -13,7 +13,7 @@ public abstract class AbstractAnimation : MonoBehaviour
 	// Start animation
 	public void StartAnimation (UnityAction callback = null) {
 		_callback = callback;
-		_open = false;
+		_callbackFired = false;
 		StartAnim ();
 	}
 
@@ -21,9 +21,9 @@ public abstract class AbstractAnimation : MonoBehaviour
 	protected void EndAnimationCallback () {
 		// Fires at most once per StartAnimation; the flag blocks repeat calls until the next
 		// start. With no callback the flag stays false.
-		if (_callback != null && !_open) {
+		if (_callback != null && !_callbackFired) {
 			_callback ();
-			_open = true;
+			_callbackFired = true;
 		}
 	}
 

@@ -24,24 +24,20 @@ public class AdminChampionsTab : AbstractAdminTabGuild {
 		Dictionary<string, string> gameModes = UrbanGuilds.Instance.GetChampionsGameModes ();
 		List<Player> members = UrbanPlayers.Instance.Player.GetGuild ().GetMembers ();
 
-		foreach (var gm in gameModes) {
+		foreach (var gameMode in gameModes) {
 			GameModeChampsItem item = Instantiate(gameModeChampsItemPrefab).GetComponent<GameModeChampsItem>();
 			item.transform.SetParent (gameModeChampsContainer.transform, false);
 
-			item.gameModeTxt.text = gm.Value;
-			string current = item.currentChampionsTxt.text;
-			string next = item.nextChamionsTxt.text;
+			item.gameModeTxt.text = gameMode.Value;
+			string current = string.Empty;
+			string next = string.Empty;
 
-			// Only the locals are reset, so the prefab's placeholder text is not used.
-			current = string.Empty;
-			next = string.Empty;
-
-			foreach (Player p in members) {
-				if (p.CurrentChampionsModes.Contains (gm.Key)) {
-					current += p.Name + ", ";
+			foreach (Player member in members) {
+				if (member.CurrentChampionsModes.Contains (gameMode.Key)) {
+					current += member.Name + ", ";
 				}
-				if (p.NextChampionsModes.Contains (gm.Key)) {
-					next += p.Name + ", ";
+				if (member.NextChampionsModes.Contains (gameMode.Key)) {
+					next += member.Name + ", ";
 				}
 			}
 

@@ -70,13 +70,9 @@ public class CreditCard : MonoBehaviour
 
             // Shown as days:hh:mm:ss; e.g. 90061 seconds gives "1:01:01:01".
             TimeSpan t = TimeSpan.FromSeconds(_secondsRemaining);
-            string timeToDisplay = null;
-
-            timeToDisplay = string.Format("{0:D}:{1:D2}:{2:D2}:{3:D2}",
+            timerTxt.text = string.Format("{0:D}:{1:D2}:{2:D2}:{3:D2}",
                 t.Days, t.Hours,
                 t.Minutes, t.Seconds);
-
-            timerTxt.text = timeToDisplay;
         }
     }
 

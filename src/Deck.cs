@@ -176,7 +176,7 @@ public class Deck : URModel {
     public List<long> GetCardsID() {
         if (this._cardsID == null) {
             this._cardsID = new List<long>();
-            string[] cardsID = this.deckValue.Split("#"[0]);
+            string[] cardsID = this.deckValue.Split('#');
             for (int i = 0; i < cardsID.Length; ++i) {
                 this._cardsID.Add(long.Parse(cardsID[i]));
             }
@@ -192,10 +192,10 @@ public class Deck : URModel {
         this.stars = 0;
         this.power = 0;
         this.damage = 0;
-        foreach (InCollectionCard anInCollectionCard in this._cardsCollection) {
-            this.stars += anInCollectionCard.GetLevel();
-            this.power += anInCollectionCard.GetPower();
-            this.damage += anInCollectionCard.GetDamage();
+        foreach (InCollectionCard card in this._cardsCollection) {
+            this.stars += card.GetLevel();
+            this.power += card.GetPower();
+            this.damage += card.GetDamage();
         }
     }
 

@@ -14,7 +14,7 @@ public class DeckFormatItem : MonoBehaviour
     private DeckFormat _deckFormat;
     private Action<DeckFormat> _onSelect;
 
-    public void SetDeckformatItem(DeckFormat deckFormat, Action<DeckFormat> onSelect)
+    public void SetDeckFormatItem(DeckFormat deckFormat, Action<DeckFormat> onSelect)
     {
         _onSelect = onSelect;
         UpdateInfos(deckFormat);

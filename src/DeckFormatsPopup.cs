@@ -10,7 +10,7 @@ public class DeckFormatsPopup : MonoBehaviour
     public GameObject criteriasItem;
     public EasyTween oppeningTween;
 
-    private List<GameObject> _criteriasUIs;
+    private List<GameObject> _criteriaRows;
 
     private void OnEnable()
     {
@@ -28,23 +28,23 @@ public class DeckFormatsPopup : MonoBehaviour
     /// </summary>
     public void SetDeckFormatItem (DeckFormat deckFormat)
     {
-        if(_criteriasUIs != null) {
-            foreach (GameObject gm in _criteriasUIs) {
-                Destroy(gm);
+        if(_criteriaRows != null) {
+            foreach (GameObject row in _criteriaRows) {
+                Destroy(row);
             }
-            _criteriasUIs.Clear();
+            _criteriaRows.Clear();
         } else {
-            _criteriasUIs = new List<GameObject>();
+            _criteriaRows = new List<GameObject>();
         }
 
         foreach (Criteria criteria in deckFormat.GetAllCriterias()) {
-            GameObject criteriaGm = Instantiate(criteriasItem);
-            criteriaGm.transform.SetParent(criteriaContent, false);
-            CriteriaUI criteriaUI = criteriaGm.GetComponent<CriteriaUI>();
+            GameObject criteriaRow = Instantiate(criteriasItem);
+            criteriaRow.transform.SetParent(criteriaContent, false);
+            CriteriaUI criteriaUI = criteriaRow.GetComponent<CriteriaUI>();
             if (criteriaUI != null) {
                 criteriaUI.SetCriteria(criteria);
             }
-            _criteriasUIs.Add(criteriaGm);
+            _criteriaRows.Add(criteriaRow);
         }
     }
 

@@ -17,10 +17,10 @@ public class DeckLine : MonoBehaviour
     private Deck thisDeck;
     private MultiPlayersListView multiView;
 
-    public void UpdateLine(Deck deck, MultiPlayersListView mplv)
+    public void UpdateLine(Deck deck, MultiPlayersListView listView)
     {
         thisDeck = deck;
-        multiView = mplv;
+        multiView = listView;
 
         name.SetText(deck.Name);
         stars.SetText(deck.Stars.ToString());
@@ -37,8 +37,8 @@ public class DeckLine : MonoBehaviour
     public void OnChoseDeck()
     {
         // Marks the chosen deck current locally before the server confirms the preset load.
-        Room r = UrbanGame.Instance.GetPlayer().GetRoom();
-        foreach (Deck d in r.Decks)
+        Room room = UrbanGame.Instance.GetPlayer().GetRoom();
+        foreach (Deck d in room.Decks)
         {
             d.IsCurrentDeck = d.Id == thisDeck.Id;
         }

@@ -68,7 +68,7 @@ public class Decks : MonoBehaviour
     public void UpdateDecks ()
     {
         // Clone datas
-        List<Deck> decksDatas = new List<Deck>(UrbanCollections.Instance.GetDecks());
+        List<Deck> remainingDecks = new List<Deck>(UrbanCollections.Instance.GetDecks());
         List<DeckUI> decksToClean = new List<DeckUI>();
 
         // Check if an updated deck is in decks datas
@@ -76,10 +76,10 @@ public class Decks : MonoBehaviour
         {
             Deck deck = deckUI.GetDeck();
 
-            if(decksDatas.Contains(deck))
+            if(remainingDecks.Contains(deck))
             {
                 // Remove decks updated
-                decksDatas.Remove(deck);
+                remainingDecks.Remove(deck);
             }
             else
             {
@@ -96,7 +96,7 @@ public class Decks : MonoBehaviour
 
 
         // Add new decks
-        foreach (Deck deck in decksDatas)
+        foreach (Deck deck in remainingDecks)
         {
             DeckUI deckUI = AddDeck(deck);
             if (deckUI != null)

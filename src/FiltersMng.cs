@@ -138,15 +138,15 @@ public class FiltersMng : MonoBehaviour {
                     _deckFormatItems[deckFormat.name].UpdateInfos(deckFormat);
                 } else {
                     GameObject deckFormatItem = Instantiate(deckFormatItemPrefab);
-                    DeckFormatItem deckFormatItemComponnent = deckFormatItem.GetComponent<DeckFormatItem>();
+                    DeckFormatItem deckFormatItemComponent = deckFormatItem.GetComponent<DeckFormatItem>();
 
                     // A prefab without DeckFormatItem is left unparented and is not tracked, so a
                     // later call instantiates it again.
-                    if (deckFormatItemComponnent != null) {
+                    if (deckFormatItemComponent != null) {
                         deckFormatItem.transform.SetParent(deckformatItemsContainer, false);
-                        deckFormatItemComponnent.SetDeckformatItem(deckFormat, SelectGamemode);
+                        deckFormatItemComponent.SetDeckFormatItem(deckFormat, SelectGameMode);
 
-                        _deckFormatItems.Add(deckFormat.name, deckFormatItemComponnent);
+                        _deckFormatItems.Add(deckFormat.name, deckFormatItemComponent);
                     }
                 }
             }
@@ -170,7 +170,7 @@ public class FiltersMng : MonoBehaviour {
             });
     }
 
-    private void SelectGamemode(DeckFormat format) {
+    private void SelectGameMode(DeckFormat format) {
         deckFormatPopup.SetDeckFormatItem(format);
         deckFormatPopup.gameObject.SetActive(true);
     }

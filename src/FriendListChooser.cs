@@ -59,11 +59,11 @@ public class FriendListChooser : MonoBehaviour
             friendObject.transform.SetParent(contentList, false);
             _friendsList.Add(friendObject);
 
-            FriendListItem flItem = friendObject.GetComponent<FriendListItem>();
-            if(flItem != null)
+            FriendListItem friendItem = friendObject.GetComponent<FriendListItem>();
+            if(friendItem != null)
             {
-                flItem.SetPlayerItem(allFriends[i]);
-                flItem.OnChoosePlayer += OnChoosePlayer;
+                friendItem.SetPlayerItem(allFriends[i]);
+                friendItem.OnChoosePlayer += OnChoosePlayer;
             }
         }
     }

@@ -19,10 +19,10 @@ public class FriendsView : View {
 	/// <summary>
 	/// Defaults to ALL, the first enum value, so a fresh view shows every friend.
 	/// </summary>
-	private FilterMode actualState;
-	private List<FriendInListPrefabUI> friendObjects = new List<FriendInListPrefabUI>();
+	private FilterMode currentFilter;
+	private List<FriendInListPrefabUI> friendRows = new List<FriendInListPrefabUI>();
 	private List<Player> _currentFriendsList = new List<Player>();
-	private string search;
+	private string searchText;
 
 	public GameObject friendInListPrefab;
 	public GameObject layout;
@@ -47,9 +47,9 @@ public class FriendsView : View {
 
 	public void DisplayFriends(List<Player> playerList){
 		// Works on a copy so that removals below never alter the caller's list.
-		List<Player> temp = new List<Player>(playerList);
+		List<Player> friends = new List<Player>(playerList);
 
-		if (temp.Count < 1) {
+		if (friends.Count < 1) {
 			kate.SetActive (true);
 			filters.SetActive (false);
 
@@ -62,32 +62,32 @@ public class FriendsView : View {
 			kate.SetActive (false);
 			filters.SetActive (true);
 
-			UpdateButton (actualState);
+			UpdateButton (currentFilter);
 		}
 
-		// Iterates a snapshot because friendObjects is modified inside the loop.
-		List<FriendInListPrefabUI> temp2 = new List<FriendInListPrefabUI>(friendObjects);
-		foreach(FriendInListPrefabUI playerInstance in temp2) {
-			Player player = playerInstance.GetPlayer();
+		// Iterates a snapshot because friendRows is modified inside the loop.
+		List<FriendInListPrefabUI> rowsSnapshot = new List<FriendInListPrefabUI>(friendRows);
+		foreach(FriendInListPrefabUI friendUI in rowsSnapshot) {
+			Player player = friendUI.GetPlayer();
 			// Rows whose player is no longer in the new list are destroyed. Contains relies on
 			// Player equality, so a fresh Player instance for the same friend counts as removed
 			// unless Equals is overridden.
-			if(!temp.Contains(player)) {
-				temp.Remove(player);
+			if(!friends.Contains(player)) {
+				friends.Remove(player);
 				_currentFriendsList.Remove(player);
-				friendObjects.Remove(playerInstance);
-				Destroy(playerInstance.gameObject);
+				friendRows.Remove(friendUI);
+				Destroy(friendUI.gameObject);
 			}
 		}
 		// Only players without an existing row get one, which keeps rows already on screen instead
 		// of rebuilding them all.
-		foreach(Player player in temp) {
+		foreach(Player player in friends) {
 			if(!_currentFriendsList.Contains(player)) {
 				GameObject friendObj = Instantiate(friendInListPrefab);
 				friendObj.transform.SetParent(layout.transform, false);
-				FriendInListPrefabUI fUI = friendObj.GetComponent<FriendInListPrefabUI>();
-				fUI.UpdatePlayer(player, profilePopup);
-				friendObjects.Add(fUI);
+				FriendInListPrefabUI friendUI = friendObj.GetComponent<FriendInListPrefabUI>();
+				friendUI.UpdatePlayer(player, profilePopup);
+				friendRows.Add(friendUI);
 				_currentFriendsList.Add(player);
 			}
 		}
@@ -98,26 +98,26 @@ public class FriendsView : View {
 	/// Clears the rows and the players they show, so a later DisplayFriends builds them again.
 	/// </summary>
 	public void DestroyFriendList(){
-		foreach (FriendInListPrefabUI playerInstance in friendObjects) {
-			Destroy(playerInstance.gameObject);
+		foreach (FriendInListPrefabUI friendUI in friendRows) {
+			Destroy(friendUI.gameObject);
 		}
-		friendObjects.Clear();
+		friendRows.Clear();
 		_currentFriendsList.Clear();
 	}
 
-	public void OnSearch(string s){
+	public void OnSearch(string text){
 		// The search term is lowercased once here. Names are lowercased in ApplyFilters, which
 		// makes matching case-insensitive.
-		search = s.ToLower ();
+		searchText = text.ToLower ();
 		ApplyFilters ();
 	}
 
 	public void ApplyFilters(){
 		Player player = null;
-		foreach (FriendInListPrefabUI friendUI in friendObjects) {
+		foreach (FriendInListPrefabUI friendUI in friendRows) {
 			player = friendUI.GetPlayer ();
 			// A null or empty search applies only the online filter.
-			if (search == null || search == string.Empty) {
+			if (searchText == null || searchText == string.Empty) {
 				if(ShouldDisplayByFilter(player.IsOnline)) {
 					friendUI.gameObject.SetActive (true);
 				} else {
@@ -125,7 +125,7 @@ public class FriendsView : View {
 				}
 			}else {
 				if (ShouldDisplayByFilter(player.IsOnline) && 
-					player.Name.ToLower ().Contains (search)) {
+					player.Name.ToLower ().Contains (searchText)) {
 					friendUI.gameObject.SetActive (true);
 				} else {
 					friendUI.gameObject.SetActive (false);
@@ -135,7 +135,7 @@ public class FriendsView : View {
 	}
 
 	public bool  ShouldDisplayByFilter(bool online){
-		switch (actualState) {
+		switch (currentFilter) {
 		case FilterMode.ALL:
 			return true;
 		case FilterMode.ONLINE:
@@ -166,18 +166,18 @@ public class FriendsView : View {
 	/// visible rows.
 	/// </summary>
 	public void OnFilterClick(){
-		switch (actualState) {
+		switch (currentFilter) {
 		case FilterMode.ALL:
-			actualState = FilterMode.ONLINE;
+			currentFilter = FilterMode.ONLINE;
 			break;
 		case FilterMode.ONLINE:
-			actualState = FilterMode.OFFLINE;
+			currentFilter = FilterMode.OFFLINE;
 			break;
 		case FilterMode.OFFLINE:
-			actualState = FilterMode.ALL;
+			currentFilter = FilterMode.ALL;
 			break;
 		}
-		UpdateButton (actualState);
+		UpdateButton (currentFilter);
 		ApplyFilters ();
 	}
 }
