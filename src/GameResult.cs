@@ -76,8 +76,7 @@ using System.Collections.Generic;
 					this.gameRoom = new Room (0, new Properties (value));
 					return true;
 				} else if (key.Equals ("pointsDetails")) {
-					Properties pointsDetailsProperties = new Properties (value);
-					this._ptsDetails = pointsDetailsProperties.properties;
+					this._ptsDetails = new Properties (value).properties;
 					return true;
 				}
 

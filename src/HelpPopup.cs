@@ -108,7 +108,7 @@ public class HelpPopup : MonoBehaviour, IPointerDownHandler, IPointerUpHandler {
         if (canvas != null) {
             // A new instance is created on each long press and parented to the canvas, not to this
             // object.
-            popupPrefabInstantiated = Instantiate (popupPrefab) as GameObject;
+            popupPrefabInstantiated = Instantiate (popupPrefab);
             // Required if you want to see the popup instead of putting it far far away on screen.
             popupPrefabInstantiated.transform.SetParent (canvas.transform, false);
             prefabRect = popupPrefabInstantiated.GetComponent<RectTransform>();
@@ -186,8 +186,8 @@ public class HelpPopup : MonoBehaviour, IPointerDownHandler, IPointerUpHandler {
     }
 
     public void AnimatedAppearingPopup() {
-        popupPrefabInstantiated.transform.localScale = new Vector3( 0.0f, 0.0f, 0.0f );
-        LeanTween.scale( popupPrefabInstantiated, new Vector3( 1f, 1f, 1f ), animationDuration );
+        popupPrefabInstantiated.transform.localScale = Vector3.zero;
+        LeanTween.scale( popupPrefabInstantiated, Vector3.one, animationDuration );
     }
     
     /// <summary>
@@ -195,7 +195,7 @@ public class HelpPopup : MonoBehaviour, IPointerDownHandler, IPointerUpHandler {
     /// the flag.
     /// </summary>
     public void MakePopupDisappear() {
-        LeanTween.scale( popupPrefabInstantiated, new Vector3( 0f, 0f, 0f ), animationDuration );
+        LeanTween.scale( popupPrefabInstantiated, Vector3.zero, animationDuration );
         shouldBeDestroyed = true;
         StartCoroutine(WaitToDestroyPopup());
     }

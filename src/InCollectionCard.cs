@@ -63,9 +63,9 @@ public class InCollectionCard : AbstractCard {
     /// </summary>
     public override bool Equals (object obj)
     {
-        InCollectionCard otherAsInCollectioCard = obj as InCollectionCard;
-        return otherAsInCollectioCard != null
-            && otherAsInCollectioCard.id_player_character == this.id_player_character
-            && otherAsInCollectioCard.GetName().Equals(this.GetName());
+        InCollectionCard otherCard = obj as InCollectionCard;
+        return otherCard != null
+            && otherCard.id_player_character == this.id_player_character
+            && otherCard.GetName().Equals(this.GetName());
     }
 }

@@ -26,7 +26,7 @@ public class InviteFriendPopup : MonoBehaviour {
 		string text = Loc.I._("Play together!");
 		text += "\n" + Loc.I._("Challenge your friends and compare collections, decks and scores!");
 		if (rewardLoaded) {
-			text += "\n\n" + Loc.I._("Invite your friends and get {0}!", new object[] { FriendsViewProperties.instance.getRewardsInviting() });
+			text += "\n\n" + Loc.I._("Invite your friends and get {0}!", FriendsViewProperties.instance.getRewardsInviting());
 		}
         inviteText.SetText(text);
     }

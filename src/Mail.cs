@@ -28,9 +28,8 @@ public class Mail : URModel {
         switch(key) {
             case "otherPlayer":
 			        Player otherPlayer = UrbanPlayers.Instance.AddPlayerByProperties(new Properties(value));
-                    // The reference check avoids Player's own equality. It returns true only when
-                    // the player changes; otherwise the base handler runs.
-                    if ((object)otherPlayer != (object)this._player) {
+                    // It returns true only when the player changes; otherwise the base handler runs.
+                    if (otherPlayer != this._player) {
                         this._player = otherPlayer;
                         return true;
                     }			        	

@@ -77,8 +77,8 @@ public class MarketPopup : MonoBehaviour {
     public void UpdateMarketPopup() {
         titleTxt.text = Loc.I._("Sell") + " " + _inCollectionCard.GetName();
         // The minimum shown is never below 50 Clintz, e.g. a market minimum of 30 displays 50.
-        infoTxt.text = Loc.I._("A minimum of {0} Clintz and the bank keeps 5% of the final sale price", new object[] { Mathf.Max(50, _marketPriceInfo.min) });
-        kateBtnTxt.text = Loc.I._("Sell to Kate for {0} Clintz", new object[] { _inCollectionCard.bank_price });
+        infoTxt.text = Loc.I._("A minimum of {0} Clintz and the bank keeps 5% of the final sale price", Mathf.Max(50, _marketPriceInfo.min));
+        kateBtnTxt.text = Loc.I._("Sell to Kate for {0} Clintz", _inCollectionCard.bank_price);
 
         UpdateSellBtn();
     }
@@ -151,7 +151,7 @@ public class MarketPopup : MonoBehaviour {
         // A "totalClintz" field marks a bank sale; the player's balance is then updated locally
         // from it.
         if ( context.Exist("totalClintz")) {
-            PopupMng.Instance.ShowPopup(true, Loc.I._("Your character has been sold to Kate! You now have {0} Clintz!", new object[] { context.Get<int>("totalClintz") }), delegate {
+            PopupMng.Instance.ShowPopup(true, Loc.I._("Your character has been sold to Kate! You now have {0} Clintz!", context.Get<int>("totalClintz")), delegate {
                 RaiseSoldCardEvent();
             }, delegate { 
                 RaiseSoldCardEvent();

@@ -63,7 +63,7 @@ public class MessageItem : MonoBehaviour, ISelectHandler {
 		// Disabled before the request so a second click cannot send a duplicate reply. It is
 		// re-enabled only on failure.
 		sendButton.interactable = false;
-		UrbanMails.Instance.SendMessage ("" + _myMail.GetPlayer().Id + "" , "Re: " + _myMail.GetSubject(), answerInputField.text, OnSuccessMessageSend, OnFailedMessageSend);
+		UrbanMails.Instance.SendMessage (_myMail.GetPlayer().Id.ToString(), "Re: " + _myMail.GetSubject(), answerInputField.text, OnSuccessMessageSend, OnFailedMessageSend);
 	}
 
 	private void OnSuccessMessageSend(Properties context, Items items){

@@ -69,7 +69,7 @@ public class MessagesView : View {
 	}
 
 	public void RefreshMessageList(){
-		//2/ Update messages
+		// Update messages
 		APIRequest request = new APIRequest ();
 		// The page index is sent zero-based, as stored in _currentIndexPagination.
 		request.AddApiCall (new APICall ("players.getPrivatesMessages", 

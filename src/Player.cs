@@ -309,8 +309,7 @@ public class Player : URModel {
 				return true;
 			}
 		} else if (key.Equals("dailyReward")) {
-			Properties obj = new Properties(value);
-			_dailyPlayerReward = new DailyPlayerReward(obj);
+			_dailyPlayerReward = new DailyPlayerReward(new Properties(value));
 			return true;
 		}
 		else if (key.Equals("pictureURL")) {

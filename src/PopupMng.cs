@@ -43,14 +43,14 @@ public class PopupMng : MonoBehaviour {
     /// <summary>
     /// With info set to true, an info popup is shown; otherwise an error popup.
     /// </summary>
-    public void ShowPopup( bool info, string text, Action callbackOnClose = null, Action callbackOnValide = null, string buttonText = "Ok" ) {
+    public void ShowPopup( bool info, string text, Action callbackOnClose = null, Action callbackOnValidate = null, string buttonText = "Ok" ) {
         CloseAllPopups();
 
         if( info ) {
-            InitInfoPopup(text, callbackOnClose, callbackOnValide, buttonText);
+            InitInfoPopup(text, callbackOnClose, callbackOnValidate, buttonText);
         }
         else {
-            InitErrorPopup(text, callbackOnClose, callbackOnValide, buttonText);
+            InitErrorPopup(text, callbackOnClose, callbackOnValidate, buttonText);
         }
 
         BlurScreen(true);
@@ -83,14 +83,14 @@ public class PopupMng : MonoBehaviour {
         return (AskPopup)GetFirstPopupOfType(PopupType.AskPopup);
     }
 
-    private void InitInfoPopup( string infoText, Action callbackOnClose, Action callbackOnValide, string buttonText ) {
+    private void InitInfoPopup( string infoText, Action callbackOnClose, Action callbackOnValidate, string buttonText ) {
         InfoPopup popup = (InfoPopup)GetFirstPopupOfType( PopupType.InfoPopup );
         popup.gameObject.SetActive( true );
         popup.InitPopup( infoText, buttonText );
-        if( callbackOnValide != null ) {
+        if( callbackOnValidate != null ) {
             // The plain callback is wrapped to fit the string event, because base validation
             // raises only that event whenever it has a listener.
-            AbstractPopup.OnValidateWithStringEvent += ( string s )=> { callbackOnValide(); };
+            AbstractPopup.OnValidateWithStringEvent += ( string s )=> { callbackOnValidate(); };
         }
         if( callbackOnClose != null ) {
             AbstractPopup.OnCloseEvent += callbackOnClose;
@@ -99,12 +99,12 @@ public class PopupMng : MonoBehaviour {
         popup.ShowPopup( true );
     }
 
-    private void InitErrorPopup( string errorTxt, Action callbackOnClose, Action callbackOnValide, string buttonTxt ) {
+    private void InitErrorPopup( string errorTxt, Action callbackOnClose, Action callbackOnValidate, string buttonTxt ) {
         ErrorPopup popup = (ErrorPopup)GetFirstPopupOfType( PopupType.ErrorPopup );
         popup.gameObject.SetActive( true );
         popup.InitPopup( errorTxt, buttonTxt );
-        if( callbackOnValide != null ) {
-            AbstractPopup.OnValidateWithStringEvent += ( string s )=> { callbackOnValide(); };
+        if( callbackOnValidate != null ) {
+            AbstractPopup.OnValidateWithStringEvent += ( string s )=> { callbackOnValidate(); };
         }
         if( callbackOnClose != null ) {
             AbstractPopup.OnCloseEvent += callbackOnClose;

@@ -56,7 +56,7 @@ public class PopupNewMessage : MonoBehaviour {
 		UrbanMails.Instance.SendMessage(toTxtField.text, subjectTxtField.text, mailTxtField.text, OnSuccessSend, OnFailedSend);
 	}
 
-	public void OnSuccessSend(Properties context, Items properties){
+	public void OnSuccessSend(Properties context, Items items){
 		// Fields clear once the message is sent; after a failure they keep the message.
 		toTxtField.text = string.Empty;
 		subjectTxtField.text = string.Empty;

@@ -133,9 +133,9 @@ public class RuleLogView : MonoBehaviour {
             if (_infosProp != null && _infosProp.Exist("score")) {
                 int score = _infosProp.Get<int>("score");
                 if (score > 1) {
-                    output.Append(Loc.I._("{0} victories in the current serie", new object[] { score }));
+                    output.Append(Loc.I._("{0} victories in the current serie", score));
                 } else {
-                    output.Append(Loc.I._("{0} victories in the current serie.", new object[] { score }));
+                    output.Append(Loc.I._("{0} victories in the current serie.", score));
                 }
                 output.Append("\n");
             }
