@@ -96,16 +96,16 @@ public class PresetCopy : URModel
     }
 
     /// <summary>
-    /// The request is sent with a delay, and scb is handed to the APIRequest constructor.
+    /// The request is sent with a delay, and onSuccess is handed to the APIRequest constructor.
     /// </summary>
-    public void CopyOk(string name, int presetID, bool setAsDeck = false, Action scb = null)
+    public void CopyOk(string name, int presetID, bool setAsDeck = false, Action onSuccess = null)
     {
-        APIRequest _request = new APIRequest(scb);
+        APIRequest _request = new APIRequest(onSuccess);
 
         _request.AddApiCall(
             new APICall("collections.copyPublicPreset", new Dictionary<string, object> { { "publicPresetID", presetID }, { "presetName", name }, {"setAsDeck", setAsDeck } },
-                new APICall.CallCompletedFunction(CopySuccess),
-                new Action(CopyFailed)
+                CopySuccess,
+                CopyFailed
             )
         );
 

@@ -51,10 +51,10 @@ public class PresetsUI : MonoBehaviour
 
     public void AddPresetLine(Preset preset)
     {
-        var _preset = Instantiate(PresetLine);
-        _preset.transform.SetParent(this.transform, false);
-        _preset.GetComponent<PresetLineUI>().FillLine(preset);
-        presetsList.Add(_preset);
+        var presetLine = Instantiate(PresetLine);
+        presetLine.transform.SetParent(this.transform, false);
+        presetLine.GetComponent<PresetLineUI>().FillLine(preset);
+        presetsList.Add(presetLine);
     }
 
     public void DestroyPresets()

@@ -163,7 +163,7 @@ public class Room : URModel
 	public bool IsAccessible() {
 		long levelMin = GetMinLevel();
 		long levelMax = GetMaxLevel();
-		long levelPlayerX = UrbanPlayers.Instance.Player.Level;
+		long playerLevel = UrbanPlayers.Instance.Player.Level;
 		
 		// A minimum of 0 opens the room to every level; otherwise the maximum is exclusive and 0
 		// means no limit, e.g. 5 to 10 allows levels 5 to 9.
@@ -171,7 +171,7 @@ public class Room : URModel
 			return true;
 		}
 		else{
-			return (levelMin <= levelPlayerX && ( levelPlayerX < levelMax || levelMax == 0));
+			return (levelMin <= playerLevel && ( playerLevel < levelMax || levelMax == 0));
 		}
 		
 	}

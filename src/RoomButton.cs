@@ -21,9 +21,9 @@ public class RoomButton : MonoBehaviour {
         _toggleButton = GetComponent<ToggleButton>();
         var tr = this.transform.parent;
         // Joins the parent's ToggleGroup, if there is one, so only one room stays on.
-        ToggleGroup tg = tr.gameObject.GetComponent<ToggleGroup>();
-        if (tg != null) {
-            _toggleButton.group = tg;
+        ToggleGroup toggleGroup = tr.gameObject.GetComponent<ToggleGroup>();
+        if (toggleGroup != null) {
+            _toggleButton.group = toggleGroup;
         }
     }
 

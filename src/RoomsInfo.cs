@@ -118,25 +118,25 @@ public class RoomsInfo : MonoBehaviour
     {
         EnablePanel(ButtonList.PRESETS);
         DisplayFirstPreset();
-        string[] presetsList = RoomsInfoProperties.instance.GetPresetsList();
+        string[] presetsNames = RoomsInfoProperties.instance.GetPresetsNames();
 
         // Names fill the array in order from index 0, so a null at one index means none follow it.
-        if (presetsList[1] != null)
+        if (presetsNames[1] != null)
         {
             firstPresetsBtn.gameObject.SetActive(true);
-            firstPresetsBtn.GetComponentInChildren<TextMeshProUGUI>().SetText(presetsList[0]);
+            firstPresetsBtn.GetComponentInChildren<TextMeshProUGUI>().SetText(presetsNames[0]);
             secondPresetsBtn.gameObject.SetActive(true);
-            secondPresetsBtn.GetComponentInChildren<TextMeshProUGUI>().SetText(presetsList[1]);
+            secondPresetsBtn.GetComponentInChildren<TextMeshProUGUI>().SetText(presetsNames[1]);
         }
-        if (presetsList[2] != null)
+        if (presetsNames[2] != null)
         {
             thirdPresetsBtn.gameObject.SetActive(true);
-            thirdPresetsBtn.GetComponentInChildren<TextMeshProUGUI>().SetText(presetsList[2]);
+            thirdPresetsBtn.GetComponentInChildren<TextMeshProUGUI>().SetText(presetsNames[2]);
         }
-        if (presetsList[3] != null)
+        if (presetsNames[3] != null)
         {
             fourthPresetsBtn.gameObject.SetActive(true);
-            fourthPresetsBtn.GetComponentInChildren<TextMeshProUGUI>().SetText(presetsList[3]);
+            fourthPresetsBtn.GetComponentInChildren<TextMeshProUGUI>().SetText(presetsNames[3]);
         }
     }
 
@@ -154,24 +154,24 @@ public class RoomsInfo : MonoBehaviour
     {
         EnablePanel(ButtonList.LADDERS);
         DisplayFirstLadder();
-        string[] rankList = RoomsInfoProperties.instance.GetRankingList();
+        string[] rankingNames = RoomsInfoProperties.instance.GetRankingNames();
 
-        if (rankList[1] != null)
+        if (rankingNames[1] != null)
         {
             firstLadderBtn.gameObject.SetActive(true);
-            firstLadderBtn.GetComponentInChildren<TextMeshProUGUI>().SetText(rankList[0]);
+            firstLadderBtn.GetComponentInChildren<TextMeshProUGUI>().SetText(rankingNames[0]);
             secondLadderBtn.gameObject.SetActive(true);
-            secondLadderBtn.GetComponentInChildren<TextMeshProUGUI>().SetText(rankList[1]);
+            secondLadderBtn.GetComponentInChildren<TextMeshProUGUI>().SetText(rankingNames[1]);
         }
-        if (rankList[2] != null)
+        if (rankingNames[2] != null)
         {
             thirdLadderBtn.gameObject.SetActive(true);
-            thirdLadderBtn.GetComponentInChildren<TextMeshProUGUI>().SetText(rankList[2]);
+            thirdLadderBtn.GetComponentInChildren<TextMeshProUGUI>().SetText(rankingNames[2]);
         }
-        if(rankList[3] != null)
+        if(rankingNames[3] != null)
         {
             fourthLadderBtn.gameObject.SetActive(true);
-            fourthLadderBtn.GetComponentInChildren<TextMeshProUGUI>().SetText(rankList[3]);
+            fourthLadderBtn.GetComponentInChildren<TextMeshProUGUI>().SetText(rankingNames[3]);
         }
     }
 

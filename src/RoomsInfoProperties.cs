@@ -69,8 +69,8 @@ public class RoomsInfoProperties : URModel
                      {"battleRuleID", modeId},
                      {"content", tabName }
                  }
-                 , new APICall.CallCompletedFunction(OnReceivedInfosSuccess),
-                 new Action(OnReceivedInfosFailed)
+                 , OnReceivedInfosSuccess,
+                 OnReceivedInfosFailed
                  )
             );
 
@@ -214,7 +214,7 @@ public class RoomsInfoProperties : URModel
         return null;
     }
 
-    public string[] GetRankingList()
+    public string[] GetRankingNames()
     {
         return rankingNames;
     }
@@ -240,7 +240,7 @@ public class RoomsInfoProperties : URModel
         return null;
     }
 
-    public string[] GetPresetsList()
+    public string[] GetPresetsNames()
     {
         return presetsNames;
     }
@@ -262,7 +262,7 @@ public class RoomsInfoProperties : URModel
 
     /// <summary>
     /// New name arrays are created rather than cleared, because callers keep the old arrays from
-    /// GetRankingList and GetPresetsList.
+    /// GetRankingNames and GetPresetsNames.
     /// </summary>
     public void ClearInfos()
     {

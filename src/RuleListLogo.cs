@@ -8,7 +8,7 @@ public class RuleListLogo : MonoBehaviour {
     public BattleRule battleRule;
     private bool _selected = false;
     public CanvasGroup selectedEffectImg;
-    public delegate void OnClickFunction(RuleListLogo rll);
+    public delegate void OnClickFunction(RuleListLogo logo);
     public event OnClickFunction OnClick;
     public Image ruleLogo;
     public Image padlock;

@@ -67,7 +67,7 @@ namespace Selravex.Vendetta
             {
                 { "oldLevel", this._previousLevel },
                 { "newLevel", this._newLevel }
-            }, new APICall.CallCompletedFunction(this.LevelUpRewardsReceived)));
+            }, this.LevelUpRewardsReceived));
 			UrbanAPIClient.Instance.DoAPIRequestWithDelay (apiRequest,0);
 		}
 

@@ -26,7 +26,7 @@ namespace Selravex.Vendetta
         public Transform starsPanelTransform;
 
         private InCollectionCard _inCollectionCard;
-        private CharacterInMarket _characterInMaket;
+        private CharacterInMarket _characterInMarket;
         private List<GameObject> _stars;
 
         public event Action<CharacterInMarket> OnUpdate;
@@ -37,7 +37,7 @@ namespace Selravex.Vendetta
         /// </summary>
         public void SetMarketItem(CharacterInMarket characterInMarket, InCollectionCard inCollectionCard)
         {
-            this._characterInMaket = characterInMarket;
+            this._characterInMarket = characterInMarket;
             this._inCollectionCard = inCollectionCard;
             this.UpdateMarketItem();
         }
@@ -53,9 +53,9 @@ namespace Selravex.Vendetta
                     this.backgroundImg.sprite = sprite;
                 }
             }
-            this.cardNameTxt.text = this._characterInMaket.Name;
-            this.pseudoSellerTxt.text = this._characterInMaket.Owner.Name;
-            this.costTxt.text = this._characterInMaket.PriceInClintz + string.Empty;
+            this.cardNameTxt.text = this._characterInMarket.Name;
+            this.pseudoSellerTxt.text = this._characterInMarket.Owner.Name;
+            this.costTxt.text = this._characterInMarket.PriceInClintz + string.Empty;
 
             // Stars are pooled across refreshes, so a reused row only creates the stars it lacks.
             if (this._stars == null)
@@ -65,7 +65,7 @@ namespace Selravex.Vendetta
 
             // A star is lit for each level reached: with Level 2 and LevelMax 5, stars 0 and 1 are
             // on and 2 to 4 are off.
-            for (int i = 0; i < this._characterInMaket.LevelMax; i++)
+            for (int i = 0; i < this._characterInMarket.LevelMax; i++)
             {
                 GameObject star;
                 if (i >= this._stars.Count)
@@ -80,15 +80,15 @@ namespace Selravex.Vendetta
                 }
 
                 star.SetActive(true);
-                var soo = star.GetComponent<SpriteOnOff>();
-                soo.SetValue(i < this._characterInMaket.Level);
+                var spriteOnOff = star.GetComponent<SpriteOnOff>();
+                spriteOnOff.SetValue(i < this._characterInMarket.Level);
             }
 
             // Stars left over from a card with a higher LevelMax are hidden rather than destroyed,
             // so the pool can be reused.
-            if (this._stars.Count > this._characterInMaket.LevelMax)
+            if (this._stars.Count > this._characterInMarket.LevelMax)
             {
-                for (int i = this._characterInMaket.LevelMax; i < this._stars.Count; i++)
+                for (int i = this._characterInMarket.LevelMax; i < this._stars.Count; i++)
                 {
                     this._stars[i].SetActive(false);
                 }
@@ -96,7 +96,7 @@ namespace Selravex.Vendetta
 
             // The display is already filled in before this check, so the row still shows for the
             // player's own card.
-            if (this._characterInMaket.IsPlayerCharacter())
+            if (this._characterInMarket.IsPlayerCharacter())
             {
                 Debug.LogError("CAS NON PREVU");
                 return;
@@ -106,13 +106,13 @@ namespace Selravex.Vendetta
         public void OnBuy()
         {
             // Buying is refused for the player's own card; no popup is shown.
-            if (this._characterInMaket.IsPlayerCharacter())
+            if (this._characterInMarket.IsPlayerCharacter())
             {
                 Debug.Log("IS PLAYER CHARACTER TODO");
                 return;
             }
 
-            PopupMng.Instance.ShowAskPopup(Loc.I._("Buy {0} ? \n Do you want to buy {1} for {2} Clintz ?", this._characterInMaket.Name, this._characterInMaket.Name, this._characterInMaket.PriceInClintz), Loc.I._("Cancel"), Loc.I._("Buy"), new Action(this.Buy));
+            PopupMng.Instance.ShowAskPopup(Loc.I._("Buy {0} ? \n Do you want to buy {1} for {2} Clintz ?", this._characterInMarket.Name, this._characterInMarket.Name, this._characterInMarket.PriceInClintz), Loc.I._("Cancel"), Loc.I._("Buy"), this.Buy);
         }
 
         /// <summary>
@@ -124,8 +124,8 @@ namespace Selravex.Vendetta
             apiRequest.AddApiCall(new APICall("market.purchaseOfferWithoutVerificationCode",
             new Dictionary<string, object>
             {
-                { "characterInMarketID", this._characterInMaket.InMarketID }
-            }, new APICall.CallCompletedFunction(this.ReceivePurchaseOffer)));
+                { "characterInMarketID", this._characterInMarket.InMarketID }
+            }, this.ReceivePurchaseOffer));
 
             UrbanAPIClient.Instance.DoAPIRequestWithDelay(apiRequest, 0);
         }
@@ -143,7 +143,7 @@ namespace Selravex.Vendetta
                 // The balance comes from the server reply rather than being worked out on the
                 // client, so it stays in step with the server.
                 UrbanPlayers.Instance.Player.Clintz = context.Get<long>("remainingClintz");
-                var msg = "Success !\n " + this._characterInMaket.Name + " has been added to your Collection for " + this._characterInMaket.PriceInClintz + " Clintz";
+                var msg = "Success !\n " + this._characterInMarket.Name + " has been added to your Collection for " + this._characterInMarket.PriceInClintz + " Clintz";
                 // Both popup callbacks refresh collections and decks, so the collection updates
                 // however the popup is closed.
                 PopupMng.Instance.ShowPopup(true, msg, new Action(() => 
@@ -166,8 +166,8 @@ namespace Selravex.Vendetta
             // must match what the server expects.
             apiRequest.AddApiCall(new APICall("market.cancelSale", new Dictionary<string, object>
             {
-                { "characterInMakretID", this._characterInMaket.InMarketID }
-            }, new APICall.CallCompletedFunction(this.ReceiveCancelOffer)));
+                { "characterInMakretID", this._characterInMarket.InMarketID }
+            }, this.ReceiveCancelOffer));
             UrbanAPIClient.Instance.DoAPIRequestWithDelay(apiRequest, 0);
         }
 
@@ -187,7 +187,7 @@ namespace Selravex.Vendetta
         {
             if (this.OnUpdate != null)
             {
-                this.OnUpdate(this._characterInMaket);
+                this.OnUpdate(this._characterInMarket);
             }
         }
 

@@ -81,8 +81,8 @@ namespace Selravex.Vendetta
                 }
 
                 star.SetActive(true);
-                var soo = star.GetComponent<SpriteOnOff>();
-                soo.SetValue(i < this._inCollectionCard.GetLevel());
+                var spriteOnOff = star.GetComponent<SpriteOnOff>();
+                spriteOnOff.SetValue(i < this._inCollectionCard.GetLevel());
             }
 
             if (this._stars.Count > this._inCollectionCard.GetLevelMax())

@@ -19,8 +19,8 @@ namespace Selravex.Vendetta
             this._inCollectionCard = inCollectionCard;
             // Removing before adding keeps a single subscription when this is called again for
             // another card.
-            this.marketPopup.OnCardSold -= new System.Action(this.RequestCharacterVariations);
-            this.marketPopup.OnCardSold += new System.Action(this.RequestCharacterVariations);
+            this.marketPopup.OnCardSold -= this.RequestCharacterVariations;
+            this.marketPopup.OnCardSold += this.RequestCharacterVariations;
         }
 
         // Will be called each time we search character in collection
@@ -31,7 +31,7 @@ namespace Selravex.Vendetta
             {
                 { "characterID", this._inCollectionCard.GetID() },
                 { "imageSize", "medium" }
-            }, new APICall.CallCompletedFunction(this.ReceiveCharacterVariationsSuccess)));
+            }, this.ReceiveCharacterVariationsSuccess));
         }
 
         /// <summary>
