@@ -68,7 +68,7 @@ public class Shop : View
 
     private void RetrieveShopPacksInfos()
     {
-        APIRequest request = new APIRequest(null, ShopPacksInfosRetrivingFailed);
+        APIRequest request = new APIRequest(null, ShopPacksInfosRetrievingFailed);
 
         // Each catalog is fetched only if empty, so reopening the shop with cached data sends no
         // request.
@@ -103,11 +103,9 @@ public class Shop : View
         // No request is sent when every catalog is already loaded.
         if (request.GetAPICallCount() > 0)
             UrbanAPIClient.Instance.DoAPIRequestWithDelay(request);
-        else
-            request = null;
     }
 
-    public void ShopPacksInfosRetrivingFailed()
+    public void ShopPacksInfosRetrievingFailed()
     {
         // A network error is shown only when both Clintz and card packs are missing; a failure
         // with either loaded is silent.

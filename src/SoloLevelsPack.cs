@@ -16,7 +16,7 @@ public class SoloLevelsPack : URModel
 		public UrbanImage illustrationPictureUR;
 		public UrbanImage missionFinishPictUR;
 		public UrbanImage missionLockPictUR;
-		public UrbanImage missionUnlockPicteUR;
+		public UrbanImage missionUnlockPictUR;
 		public UrbanImage backgroundSoloUR;
 		
 		public SoloLevelsPack(Properties properties)
@@ -39,7 +39,7 @@ public class SoloLevelsPack : URModel
 					btnPictureUR = new UrbanImage(GetBtnPictureURL(), true, true);
 					missionFinishPictUR =  new UrbanImage(GetMissionFinishPictureURL(), true, true);
 					missionLockPictUR =    new UrbanImage(GetMissionLockPictureURL(), true, true);
-					missionUnlockPicteUR = new UrbanImage(GetMissionUnlockPictureURL(), true, true);
+					missionUnlockPictUR = new UrbanImage(GetMissionUnlockPictureURL(), true, true);
 					backgroundSoloUR = new UrbanImage(GetBackgroundSoloURL(), false, true);
 					illustrationPictureUR = new UrbanImage(GetIllustrationPictureURL(), false, true);
 					
